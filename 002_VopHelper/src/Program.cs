@@ -47,18 +47,17 @@ namespace VopHelper
 			// 3 bytes, because position + 2 is written.
 			int depth = Image.GetPixelFormatSize(data.PixelFormat) / 8; //bytes per pixel
 
-			// The buffer size uses Width * depth rather than Stride, so only that many bytes are
-			// copied from Scan0 and written back.
-			byte[] buffer = new byte[data.Width * data.Height * depth];
+			// Locked rows are Stride bytes long, padding included.
+			byte[] buffer = new byte[data.Stride * data.Height];
 			//copy pixels to buffer
 			System.Runtime.InteropServices.Marshal.Copy(data.Scan0, buffer, 0, buffer.Length);
 
 			// when we need process image async
 			Parallel.Invoke(
-				() => ProcessBrightness(buffer, 0, 0, data.Width / 2, data.Height / 2, data.Width, depth, brightness),
-				() => ProcessBrightness(buffer, data.Width / 2, 0, data.Width, data.Height / 2, data.Width, depth, brightness),
-				() => ProcessBrightness(buffer, 0, data.Height / 2, data.Width / 2, data.Height, data.Width, depth, brightness),
-				() => ProcessBrightness(buffer, data.Width / 2, data.Height / 2, data.Width, data.Height, data.Width, depth, brightness)
+				() => ProcessBrightness(buffer, 0, 0, data.Width / 2, data.Height / 2, data.Stride, depth, brightness),
+				() => ProcessBrightness(buffer, data.Width / 2, 0, data.Width, data.Height / 2, data.Stride, depth, brightness),
+				() => ProcessBrightness(buffer, 0, data.Height / 2, data.Width / 2, data.Height, data.Stride, depth, brightness),
+				() => ProcessBrightness(buffer, data.Width / 2, data.Height / 2, data.Width, data.Height, data.Stride, depth, brightness)
 			);
 
 			//copy modified bytes back
@@ -86,10 +85,9 @@ namespace VopHelper
 
 				for (int j = y; j < endy; ++j)
 				{
-					// Rows are packed with no padding, so this offset matches the locked memory
-					// only when Stride equals width * depth. Example: width 100, depth 3, pixel
-					// (i=2, j=1) gives (100 + 2) * 3 = 306.
-					int position = (j * width + i) * depth;
+					// width is the row length in bytes (Stride). Example: stride 300, depth 3,
+					// pixel (i=2, j=1) gives 300 + 2 * 3 = 306.
+					int position = j * width + i * depth;
 
 					int newRed = buffer[position] + brightness;
 					int newGreen = buffer[position + 1] + brightness;
@@ -129,16 +127,16 @@ namespace VopHelper
 			BitmapData data = bmpIn.LockBits(lockBitmapRect, ImageLockMode.ReadWrite, bmpIn.PixelFormat);
 			int depth = Image.GetPixelFormatSize(data.PixelFormat) / 8; //bytes per pixel
 
-			byte[] buffer = new byte[data.Width * data.Height * depth];
+			byte[] buffer = new byte[data.Stride * data.Height];
 			//copy pixels to buffer
 			System.Runtime.InteropServices.Marshal.Copy(data.Scan0, buffer, 0, buffer.Length);
 
 			// when we need process image async
 			Parallel.Invoke(
-				() => ProcessContrast(buffer, 0, 0, data.Width / 2, data.Height / 2, data.Width, depth, contrast),
-				() => ProcessContrast(buffer, data.Width / 2, 0, data.Width, data.Height / 2, data.Width, depth, contrast),
-				() => ProcessContrast(buffer, 0, data.Height / 2, data.Width / 2, data.Height, data.Width, depth, contrast),
-				() => ProcessContrast(buffer, data.Width / 2, data.Height / 2, data.Width, data.Height, data.Width, depth, contrast)
+				() => ProcessContrast(buffer, 0, 0, data.Width / 2, data.Height / 2, data.Stride, depth, contrast),
+				() => ProcessContrast(buffer, data.Width / 2, 0, data.Width, data.Height / 2, data.Stride, depth, contrast),
+				() => ProcessContrast(buffer, 0, data.Height / 2, data.Width / 2, data.Height, data.Stride, depth, contrast),
+				() => ProcessContrast(buffer, data.Width / 2, data.Height / 2, data.Width, data.Height, data.Stride, depth, contrast)
 			);
 
 			//copy modified bytes back
@@ -156,7 +154,7 @@ namespace VopHelper
 		/// <param name="y">координата y</param>
 		/// <param name="endx">координата x конца</param>
 		/// <param name="endy">координата y конца</param>
-		/// <param name="width">ширина</param>
+		/// <param name="width">длина строки в байтах (Stride)</param>
 		/// <param name="depth">байт на пиксель</param>
 		/// <param name="contrast">контрастность</param>
 		public static void ProcessContrast(byte[] buffer, int x, int y, int endx, int endy, int width, int depth, double contrast)
@@ -165,7 +163,7 @@ namespace VopHelper
 			{
 				for (int j = y; j < endy; ++j)
 				{
-					int position = (j * width + i) * depth;
+					int position = j * width + i * depth;
 					// Each channel is centred on 0.5 before scaling, so mid-grey stays fixed.
 					// Example: 200 gives 0.784 - 0.5 = 0.284, times 2.25 = 0.64, plus 0.5 = 1.14,
 					// then clamped to 255.
@@ -262,6 +260,9 @@ namespace VopHelper
 				// This cast throws for a non-bitmap image such as a metafile. The exception
 				// reaches Main and sets exit code 1.
 				Bitmap imgbmp = (Bitmap)img;
+				// The pixel work needs three bytes a pixel.
+				if ((nowContrast != 0 || nowBrightness != 0) && IsIndexedPixelFormat(imgbmp.PixelFormat))
+					imgbmp = imgbmp.Clone(new Rectangle(0, 0, imgbmp.Width, imgbmp.Height), PixelFormat.Format24bppRgb);
 				if (nowContrast != 0)
 					imgbmp = SetContrast(imgbmp, nowContrast);
 				if (nowBrightness != 0)
