@@ -21,6 +21,7 @@ namespace VOP.Controls
             }
 
             messageBoxTextBlock.Text = messageBoxText;
+            captionTextBlock.Text = caption;
 
             // Scales the XAML size of 420x220, so a rate of 1.5 gives 630x330.
             this.Width = this.Width * App.gScalingRate;

@@ -20,6 +20,7 @@ namespace VOP.Controls
             }
 
             messageBoxTextBlock.Text = messageBoxText;
+            captionTextBlock.Text = caption;
 
             this.Width = this.Width * App.gScalingRate;
             this.Height = this.Height * App.gScalingRate;
