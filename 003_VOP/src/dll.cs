@@ -5,18 +5,6 @@ using System.Text;
 namespace VOP
 {
     /// <summary>
-    /// Client rectangle filled by dll.GetClientRect.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential)]
-    public struct Win32Rect
-    {
-        public int left;
-        public int top;
-        public int right;
-        public int bottom;
-    }
-
-    /// <summary>
     /// The panel's device DLL (ships with the driver; not part of this repository) and the few
     /// user32 calls the pages make through this class. Strings go as UTF-16; int results are 0 on
     /// success unless said otherwise.
@@ -24,7 +12,7 @@ namespace VOP
     public static partial class dll
     {
         /// <summary>File name of the device DLL (see README).</summary>
-        public const string DeviceDll = "VopDevice.dll";
+        public const string DeviceDll = "vop.dll";
 
         /// <summary>Success code of the Wi-Fi calls.</summary>
         public const int WF_SUCCESS = 0;
@@ -210,9 +198,6 @@ namespace VOP
         #endregion
 
         #region user32
-
-        [DllImport("user32.dll")]
-        public static extern bool GetClientRect(IntPtr hWnd, out Win32Rect rect);
 
         [DllImport("user32.dll")]
         public static extern uint GetDpiForWindow(IntPtr hWnd);
