@@ -1,0 +1,12 @@
+namespace VOP
+{
+    /// <summary>
+    /// Which panel WebWindow shows.
+    /// </summary>
+    public enum LayoutType
+    {
+        LOADING,
+        ERROR,
+        BROWSER,
+    }
+}
