@@ -14,7 +14,6 @@ using System.Web.Script.Serialization;
 using System.Diagnostics;
 using System.Drawing.Printing;
 using System.Drawing.Imaging;
-using Galvorio.Ink.VOP;
 using System.Windows.Interop;
 
 using System.Windows.Automation.Peers;

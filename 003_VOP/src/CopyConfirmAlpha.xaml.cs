@@ -50,10 +50,10 @@ namespace VOP {
 
             // Duplex wins when both modes are set. If neither is set, the title and guide keep
             // whatever text they already had.
-            if (  this.m_copyPage.m_duplexCopy != default(EnumDuplexCopy)  ) {
+            if (  this.m_copyPage.m_duplexCopy != default(EnumDuplexCopyType)  ) {
                 this.tbTitle.Text = (string)this.TryFindResource("ResStr_duplex_copy");
                 this.tbGuide.Text = (string)this.TryFindResource("ResStr_duplex_copy_Msg_2");
-            } else if (  this.m_copyPage.m_nin1 != default(EnumNIn1) ) {
+            } else if (  this.m_copyPage.m_nin1 != default(EnumNin1) ) {
                 this.tbTitle.Text = (string)this.TryFindResource("ResStr_N_in_1_Copy_Title");
                 this.tbGuide.Text = (string)this.TryFindResource("ResStr_duplex_copy_Msg_3");
             }

@@ -29,7 +29,7 @@ using VOP.Controls;
 
 namespace VOP
 {
-	public class DeviceInfoView : UserControl, IComponentConnector
+	public partial class DeviceInfoView : UserControl
 	{
 		public MainWindow m_MainWin
 		{
@@ -594,100 +594,6 @@ namespace VOP
 		{
 		}
 
-		[DebuggerNonUserCode]
-		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-		public void InitializeComponent()
-		{
-			bool contentLoaded = this._contentLoaded;
-			if (!contentLoaded)
-			{
-				this._contentLoaded = true;
-				Uri resourceLocater = new Uri("/VOP;component/deviceinfoview.xaml", UriKind.Relative);
-				Application.LoadComponent(this, resourceLocater);
-			}
-		}
-
-		[DebuggerNonUserCode]
-		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		void IComponentConnector.Connect(int connectionId, object target)
-		{
-			int num = connectionId;
-			if (num != 19)
-			{
-				switch (num)
-				{
-				case 1:
-					((DeviceInfoView)target).Loaded += new RoutedEventHandler(this.OnLoaded);
-					((DeviceInfoView)target).MouseLeftButtonUp += new MouseButtonEventHandler(this.OnMouseLeftButtonUp);
-					break;
-				case 2:
-					this.borderDeviceName = (Border)target;
-					break;
-				case 3:
-					this.tbDeviceName = (TextBox)target;
-					this.tbDeviceName.TextChanged += new TextChangedEventHandler(this.handler_text_changed);
-					break;
-				case 4:
-					this.tbRoom = (TextBox)target;
-					this.tbRoom.TextChanged += new TextChangedEventHandler(this.handler_text_changed);
-					break;
-				case 5:
-					this.borderSleepTimer = (Border)target;
-					break;
-				case 6:
-					this.tbPowerSaveDes = (TextBlock)target;
-					break;
-				case 7:
-					this.spinnerControl1 = (Slider)target;
-					break;
-				case 8:
-					this.borderPrintTestPage = (Border)target;
-					break;
-				case 9:
-					this.btnPrintTest = (TextBlock)target;
-					break;
-				case 10:
-					this.lnkPrintTest = (Hyperlink)target;
-					this.lnkPrintTest.RequestNavigate += new RequestNavigateEventHandler(this.Hyperlink_RequestNavigate);
-					break;
-				case 11:
-					this.borderLanguageSetting = (Border)target;
-					break;
-				case 12:
-					this.tbInfoPageDes = (TextBlock)target;
-					break;
-				case 13:
-					this.cboLanguageSetting = (ComboBox)target;
-					this.cboLanguageSetting.SelectionChanged += new SelectionChangedEventHandler(this.cboLanguageSetting_SelectionChanged);
-					break;
-				case 14:
-					this.borderFirmwareVesion = (Border)target;
-					break;
-				case 15:
-					this.tbSoftVersion = (TextBlock)target;
-					break;
-				case 16:
-					this.tbFWVersion = (TextBlock)target;
-					break;
-				case 17:
-					this.tbModelName = (TextBlock)target;
-					break;
-				case 18:
-					this.tbDeviceSN = (TextBlock)target;
-					break;
-				default:
-					this._contentLoaded = true;
-					break;
-				}
-			}
-			else
-			{
-				this.btnApply = (Button)target;
-				this.btnApply.Click += new RoutedEventHandler(this.btnApply_Click);
-			}
-		}
-
 		private MainWindow _MainWin;
 
 		private ProgressBarWindow pbw;
@@ -720,42 +626,5 @@ namespace VOP
 
 		private DisabledToastHelper m_CloudDisabledToastHelper = new DisabledToastHelper();
 
-		internal Border borderDeviceName;
-
-		internal TextBox tbDeviceName;
-
-		internal TextBox tbRoom;
-
-		internal Border borderSleepTimer;
-
-		internal TextBlock tbPowerSaveDes;
-
-		internal Slider spinnerControl1;
-
-		internal Border borderPrintTestPage;
-
-		internal TextBlock btnPrintTest;
-
-		internal Hyperlink lnkPrintTest;
-
-		internal Border borderLanguageSetting;
-
-		internal TextBlock tbInfoPageDes;
-
-		internal ComboBox cboLanguageSetting;
-
-		internal Border borderFirmwareVesion;
-
-		internal TextBlock tbSoftVersion;
-
-		internal TextBlock tbFWVersion;
-
-		internal TextBlock tbModelName;
-
-		internal TextBlock tbDeviceSN;
-
-		internal Button btnApply;
-
-		private bool _contentLoaded;
 	}
 }

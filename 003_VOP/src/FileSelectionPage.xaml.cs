@@ -20,6 +20,7 @@ using System.Timers;
 using System.Web;
 using System.Web.Script.Serialization;
 using System.Net.Sockets;
+using Installer;
 
 namespace VOP
 {

@@ -6,6 +6,7 @@ using System.Web.Script.Serialization;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using Installer;
 
 namespace VOP
 {
@@ -138,6 +139,7 @@ namespace VOP
             cboSettings.IsDropDownOpen = false;
             winFileSelectionPage.ClosePopupInfo();
             winSettingsWindow.Owner = this;
+            winSettingsWindow.CheckDefaultButton();
             // SettingsWindow hides itself on close, so the same instance is shown each time.
             winSettingsWindow.ShowDialog();
         }

@@ -15,6 +15,7 @@ using VOP.Controls;
 using System.Printing;
 using System.Windows.Interop;
 using PdfEncoderClient;
+using Installer;
 
 namespace VOP
 {

@@ -10,6 +10,7 @@ using System.Security;
 using System.Net.Sockets;
 using System.Windows.Input;
 using System.Windows.Controls.Primitives;
+using Installer;
 
 namespace VOP
 {
@@ -203,7 +204,7 @@ namespace VOP
             // false calls GetIpInfoPlus directly instead of going through InvokeMethod.
             if (_bDisplayProgressBar)
             {
-                asyncWorker.InvokeMethod(printName, out rec, DllMethodType.GetIpInfoPlus, this);
+                asyncWorker.InvokeMethod(printName, ref rec, DllMethodType.GetIpInfoPlus, this);
             }
             else
             {
@@ -305,7 +306,7 @@ namespace VOP
             AsyncWorker asyncWorker = new AsyncWorker(Window.GetWindow(this));
             if (_bDisplayProgressBar)
             {
-                asyncWorker.InvokeMethod(m_printerName, out rec, DllMethodType.GetIpInfoPlus_wifi, this);
+                asyncWorker.InvokeMethod(m_printerName, ref rec, DllMethodType.GetIpInfoPlus_wifi, this);
             }
             else
             {
@@ -1166,7 +1167,7 @@ namespace VOP
                         AsyncWorker asyncWorker = new AsyncWorker(Window.GetWindow(this));
                         // The out argument replaces ipInfo with the reply, so CmdResult is read
                         // from the reply and not from the record built above.
-                        if (asyncWorker.InvokeMethod(printName, out ipInfo, DllMethodType.SetIpInfoPlus, this))
+                        if (asyncWorker.InvokeMethod(printName, ref ipInfo, DllMethodType.SetIpInfoPlus, this))
                         {
                             if (ipInfo != null && 0 == ipInfo.CmdResult)
                             {
@@ -1455,7 +1456,7 @@ namespace VOP
                     ipInfo.DNS = new IPAddress(arr);
 
                     AsyncWorker asyncWorker = new AsyncWorker(Window.GetWindow(this));
-                    if (asyncWorker.InvokeMethod(printName, out ipInfo, DllMethodType.SetIpInfoPlus_wifi, this))
+                    if (asyncWorker.InvokeMethod(printName, ref ipInfo, DllMethodType.SetIpInfoPlus_wifi, this))
                     {
                         if (ipInfo != null && 0 == ipInfo.CmdResult)
                         {
@@ -1683,7 +1684,7 @@ namespace VOP
             WiFiInfoRecord rec = null;
             AsyncWorker asyncWorker = new AsyncWorker(Window.GetWindow(this));
             asyncWorker.InvokeMethod(((MainWindow)App.Current.MainWindow).winFileSelectionPage.m_selectedPrinter,
-                                                out rec, DllMethodType.GetWiFiInfo, this);
+                                                ref rec, DllMethodType.GetWiFiInfo, this);
             if (rec != null && 0 == rec.CmdResult)
             {
                 wifiSetting.wifiEnable = rec.WifiEnable;
@@ -1724,7 +1725,7 @@ namespace VOP
             WiFiInfoRecordSecure rec = null;
             AsyncWorker asyncWorker = new AsyncWorker(Window.GetWindow(this));
             asyncWorker.InvokeMethod(((MainWindow)App.Current.MainWindow).winFileSelectionPage.m_selectedPrinter,
-                                                out rec, DllMethodType.GetWiFiInfoSecure, this);
+                                                ref rec, DllMethodType.GetWiFiInfoSecure, this);
             if (rec != null && 0 == rec.CmdResult)
             {
                 wifiSettingSecure.wifiEnable = rec.WifiEnable;
@@ -1794,7 +1795,7 @@ namespace VOP
                                                (EnumEncryptType)initPrint, wepKeyId);
                 AsyncWorker asyncWorker = new AsyncWorker(Window.GetWindow(this));
                 if (asyncWorker.InvokeMethod(((MainWindow)App.Current.MainWindow).winFileSelectionPage.m_selectedPrinter,
-                                                    out rec, DllMethodType.SetWiFiInfo, this))
+                                                    ref rec, DllMethodType.SetWiFiInfo, this))
                 {
                     if (rec != null && 0 == rec.CmdResult)
                     {
@@ -1889,7 +1890,7 @@ namespace VOP
                                                (EnumEncryptType)initPrint, wepKeyId, _selectedIndex);
                 AsyncWorker asyncWorker = new AsyncWorker(Window.GetWindow(this));
                 if (asyncWorker.InvokeMethod(((MainWindow)App.Current.MainWindow).winFileSelectionPage.m_selectedPrinter,
-                                                    out rec, DllMethodType.SetWiFiInfoSecure, this))
+                                                    ref rec, DllMethodType.SetWiFiInfoSecure, this))
                 {
                     // wifiSettingSecure is updated only on CmdResult 0, so later reads of the
                     // stored password see the value just applied.
@@ -2205,7 +2206,7 @@ namespace VOP
             if (_bDisplayProgressBar)
             {
                 asyncWorker.InvokeMethod(((MainWindow)App.Current.MainWindow).winFileSelectionPage.m_selectedPrinter,
-                                                    out rec, DllMethodType.GetApList, this);
+                                                    ref rec, DllMethodType.GetApList, this);
             }
             else
             {
@@ -2831,7 +2832,7 @@ namespace VOP
                                               EnumEncryptType.AUTO, 0);
             AsyncWorker asyncWorker = new AsyncWorker(Window.GetWindow(this));
             if (asyncWorker.InvokeMethod(((MainWindow)App.Current.MainWindow).winFileSelectionPage.m_selectedPrinter,
-                                                    out rec, DllMethodType.SetWiFiInfo, this))
+                                                    ref rec, DllMethodType.SetWiFiInfo, this))
             {
                 if (rec != null && 0 == rec.CmdResult)
                 {

@@ -14,7 +14,6 @@ namespace VOP
 {
     public partial class WebWindow : Window
     {
-        AniImage aniImage = null;
         public Uri targetUri;
         bool loading = false;
         private MainWindow _MainWin;
@@ -124,7 +123,7 @@ namespace VOP
 
         private void wbAbout_LoadCompleted(object sender, NavigationEventArgs e)
         {
-            mshtml.IHTMLDocument2 doc = wbAbout.Document as mshtml.IHTMLDocument2;
+            dynamic doc = wbAbout.Document;
 
             // A url containing "res:" is taken as the browser's own failure page, so the error
             // panel with Retry is shown instead.

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using VOP.Controls;
+using Installer;
 
 namespace VOP
 {
