@@ -5,6 +5,7 @@ using System.Threading;
 using System.Web.Script.Serialization;
 using System.Windows;
 using System.Windows.Input;
+using System.Windows.Interop;
 using System.Windows.Media;
 using Installer;
 
@@ -103,6 +104,23 @@ namespace VOP
             winSettingsWindow.m_MainWin = this;
 
             subPageView.Child = winFileSelectionPage;
+            SourceInitialized += (s, e) => ((HwndSource)PresentationSource.FromVisual(this)).AddHook(WndProc);
+        }
+
+        private const int WM_DEVICECHANGE = 0x0219;
+        private const int DBT_DEVNODES_CHANGED = 0x0007;
+
+        /// <summary>
+        /// A printer plugged in or removed refreshes the printer list, except while the installer
+        /// started by "add printer" is running.
+        /// </summary>
+        private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+        {
+            if (msg == WM_DEVICECHANGE && wParam.ToInt32() == DBT_DEVNODES_CHANGED && !FileSelectionPage.isAddingPrinter)
+            {
+                winFileSelectionPage.RefreshPrinterList();
+            }
+            return IntPtr.Zero;
         }
 
         /// <summary>
@@ -176,7 +194,15 @@ namespace VOP
                     EnumStatus status = EnumStatus.Offline;
                     EnumMachineJob job = EnumMachineJob.UnknowJob;
                     byte toner = 0;
-                    ReadPrinterStatus(printer, ref status, ref job, ref toner);
+                    try
+                    {
+                        ReadPrinterStatus(printer, ref status, ref job, ref toner);
+                    }
+                    catch (Exception)
+                    {
+                        // No answer from the device layer reads as Offline.
+                        status = EnumStatus.Offline;
+                    }
 
                     if (bExitUpdater)
                     {
