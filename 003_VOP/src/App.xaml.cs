@@ -64,8 +64,8 @@ namespace VOP
             LangId = (short)CultureInfo.CurrentUICulture.LCID;
             bFlowDirection_RightToLeft = (m_cultureStr == "ar-SA" || m_cultureStr == "fa-AF");
 
-            // The main window is laid out for 900 x 680; smaller screens shrink it and its dialogs.
-            double rate = Math.Min(SystemParameters.WorkArea.Width / 900.0, SystemParameters.WorkArea.Height / 680.0);
+            // The main window takes about 920 x 710 with its frame; smaller screens shrink it and its dialogs.
+            double rate = Math.Min(SystemParameters.WorkArea.Width / 920.0, SystemParameters.WorkArea.Height / 710.0);
             gScalingRate = rate < 1.0 ? rate : 1.0;
 
             Directory.CreateDirectory(dataFolder);

@@ -93,6 +93,7 @@ namespace VOP
             winScanPreviewPage.m_MainWin = this;
             winScanPreviewPage.m_scanPage = winScanPage;
             winScanPreviewEditorPage = new ScanPreviewEditorPage();
+            winScanPreviewEditorPage.m_MainWin = this;
 
             winPrintPage = new PrintPage();
             winPrintPage.m_MainWin = this;
