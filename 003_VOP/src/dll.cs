@@ -34,10 +34,6 @@ namespace VOP
         [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern bool SetPortIP(string printerName, string ip);
 
-        /// <summary>Reads the printer's status (EnumStatus), toner level (0-100) and job (EnumMachineJob).</summary>
-        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
-        public static extern int GetPrinterStatus(string printerName, ref byte status, ref byte toner, ref byte job);
-
         [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern int WakeUp(string printerName);
 
