@@ -84,13 +84,54 @@ namespace VOP
         }
 
         /// <summary>
-        /// Names of this maker's installed printers for the device the panel was started for,
-        /// online ones first; the first is the one the panel drives.
+        /// Names of this maker's installed printers on the port type the panel was started for
+        /// (MainWindow.currentPortType), online ones first; the first is the one the panel drives.
         /// </summary>
         public static void GetSupportPrintersByDevice(List<string> printerNames)
         {
             printerNames.Clear();
-            printerNames.AddRange(GetSupportPrinters().OrderBy(p => p.Online ? 0 : 1).Select(p => p.Name));
+            List<string> tcpipPorts = GetTcpipPortNames();
+            printerNames.AddRange(GetSupportPrinters()
+                .Where(p => GetPortType(p.PortName, tcpipPorts) == MainWindow.currentPortType)
+                .OrderBy(p => p.Online ? 0 : 1)
+                .Select(p => p.Name));
+        }
+
+        /// <summary>
+        /// USB ports are named USBnnn; network ports are the spooler's standard TCP/IP ports and
+        /// WSD ports; any other port (the device host's) is the cloud port.
+        /// </summary>
+        private static EnumPortType GetPortType(string portName, List<string> tcpipPorts)
+        {
+            if (portName.StartsWith("USB", StringComparison.OrdinalIgnoreCase))
+            {
+                return EnumPortType.PT_USB;
+            }
+            if (tcpipPorts.Contains(portName) || portName.StartsWith("WSD", StringComparison.OrdinalIgnoreCase))
+            {
+                return EnumPortType.PT_TCPIP;
+            }
+            return EnumPortType.PT_HWCPort;
+        }
+
+        private static List<string> GetTcpipPortNames()
+        {
+            List<string> names = new List<string>();
+            try
+            {
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Name FROM Win32_TCPIPPrinterPort"))
+                {
+                    foreach (ManagementObject port in searcher.Get())
+                    {
+                        names.Add((port["Name"] as string) ?? "");
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.WriteLine("GetTcpipPortNames: " + ex.Message);
+            }
+            return names;
         }
 
         /// <summary>
