@@ -33,6 +33,13 @@ namespace VOP
             public bool Online;
         }
 
+        /// <summary>
+        /// Driver name of each printer as last listed, so the model checks of the status updates do
+        /// not query the spooler each time. Refreshed whenever the printers are listed.
+        /// </summary>
+        private static Dictionary<string, string> m_driverNames = new Dictionary<string, string>();
+        private static readonly object m_driverNamesLock = new object();
+
         private static List<SpoolerPrinter> GetInstalledPrinters()
         {
             List<SpoolerPrinter> list = new List<SpoolerPrinter>();
@@ -57,6 +64,10 @@ namespace VOP
             catch (Exception ex)
             {
                 System.Diagnostics.Trace.WriteLine("GetInstalledPrinters: " + ex.Message);
+            }
+            lock (m_driverNamesLock)
+            {
+                m_driverNames = list.ToDictionary(p => p.Name, p => p.DriverName);
             }
             return list;
         }
@@ -139,12 +150,23 @@ namespace VOP
         /// </summary>
         public static bool GetPrinterDrvName(string printerName, ref string drvName)
         {
-            SpoolerPrinter printer = GetInstalledPrinters().FirstOrDefault(p => p.Name == printerName);
-            if (printer == null || printer.DriverName == "")
+            string name;
+            bool known;
+            lock (m_driverNamesLock)
+            {
+                known = m_driverNames.TryGetValue(printerName ?? "", out name);
+            }
+            if (!known)
+            {
+                // A printer added since the last listing.
+                SpoolerPrinter printer = GetInstalledPrinters().FirstOrDefault(p => p.Name == printerName);
+                name = (printer != null) ? printer.DriverName : "";
+            }
+            if (string.IsNullOrEmpty(name))
             {
                 return false;
             }
-            drvName = printer.DriverName;
+            drvName = name;
             return true;
         }
 
