@@ -284,7 +284,7 @@ namespace VOP
         }
 
         /// <summary>
-        /// Banner text for a status that shows the banner: the string "ResStr_" + status name from
+        /// Banner text for a status that shows the banner: the string "ResStr_Status_" + status name from
         /// owner's resources; "" for the states without a banner or without a string.
         /// </summary>
         public static string GetErrorMsg(EnumStatus status, EnumMachineJob job, FrameworkElement owner, EnumABCModels model)
@@ -296,7 +296,7 @@ namespace VOP
                 case StatusDisplayType.Busy_Copying_Info:
                 case StatusDisplayType.Warning:
                 case StatusDisplayType.Error:
-                    return (owner.TryFindResource("ResStr_" + status.ToString()) as string) ?? "";
+                    return (owner.TryFindResource("ResStr_Status_" + status.ToString()) as string) ?? "";
                 default:
                     return "";
             }
