@@ -192,11 +192,11 @@ namespace VOP
 
             if (result != PrintError.Print_OK)
             {
-                MessageBoxEx.Show(MessageBoxExStyle.Yes, m_MainWin, (string)this.TryFindResource("ResStr_Print_Result_Fail"), (string)this.TryFindResource("ResStr_Error"));
+                MessageBoxEx.Show(MessageBoxExStyle.Yes, m_MainWin, (string)this.TryFindResource("ResStr_Print_Fail"), (string)this.TryFindResource("ResStr_Error"));
                 return;
             }
             m_MainWin.subPageView.Child = m_MainWin.winFileSelectionPage;
-            ToastWindow toast = new ToastWindow((string)this.TryFindResource("ResStr_Print_Result_Success"), 5);
+            ToastWindow toast = new ToastWindow((string)this.TryFindResource("ResStr_Print_Job_Sent"), 5);
             toast.WindowStartupLocation = WindowStartupLocation.Manual;
             toast.Left = m_MainWin.Left + ((m_MainWin.Width - toast.Width) / 2);
             toast.Top = m_MainWin.Top + (380) * App.gScalingRate;
