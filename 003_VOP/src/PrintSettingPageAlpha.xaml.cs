@@ -55,6 +55,7 @@ namespace VOP
         public PrintPage.PrintType m_CurrentPrintType { get; set; }
 
         private int m_paperCount;
+        private bool m_isLoaded = false;
 
         /// <summary>
         /// Defaults to 1 copy.
@@ -93,6 +94,11 @@ namespace VOP
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            // Loaded comes again each time the print page is shown (after the preview); the choices
+            // made since must stay. PrintPage makes a new page for new files or another printer.
+            if (m_isLoaded)
+                return;
+            m_isLoaded = true;
             GetDataFromPrinterInfo();
             GetPaperNamesFromDriver();
             GetPaperSizesFromDriver();
@@ -642,13 +648,13 @@ namespace VOP
 
             ComboBoxItem cboItem = null;
             cboItem = new ComboBoxItem();
-            cboItem.Content = (string)this.FindResource(consts.RES_Fine_600_600);
+            cboItem.Content = (string)this.FindResource(consts.RES_Normal_600_300);
             cboItem.MinWidth = 145;
             cboItem.Style = this.FindResource("customComboBoxItem") as System.Windows.Style;
             cboPrintQuality.Items.Add(cboItem);
 
             cboItem = new ComboBoxItem();
-            cboItem.Content = (string)this.FindResource(consts.RES_Normal_600_300);
+            cboItem.Content = (string)this.FindResource(consts.RES_Fine_600_600);
             cboItem.MinWidth = 145;
             cboItem.Style = this.FindResource("customComboBoxItem") as System.Windows.Style;
             cboPrintQuality.Items.Add(cboItem);
@@ -800,12 +806,12 @@ namespace VOP
         {
             if (spinnerDensityAdjustment != null)
             {
-                m_densityValue = (sbyte)(spinnerDensityAdjustment.Value);
+                m_densityValue = (sbyte)(spinnerDensityAdjustment.Value - (int)EnumDensity.Density3);
 
                 // A slider value equal to Density3 turns color balance adjustment off with no
                 // target. Any other value turns it on with the scanner as target. SaveSettings
                 // calls this first, so the saved density and balance flags match the slider.
-                if ((int)EnumDensity.Density3 == m_densityValue)
+                if (0 == m_densityValue)
                 {
                     m_ADJColorBalance = (int)EnumOnOff.Off;
                     m_colorBalanceTo = (sbyte)EnumColorBalanceTo.None;
@@ -838,10 +844,12 @@ namespace VOP
 
         public void SaveSettings()
         {
-            // Slider values are copied into the fields before the native call. Otherwise the saved
-            // density, balance flags and scaling ratio would be the values loaded from the driver.
+            // Slider values and the copy count are copied into the fields before the native call.
+            // Otherwise the saved density, balance flags, scaling ratio and copies would be the values
+            // loaded from the driver.
             GetDensityValues();
             GetScalingValues();
+            short.TryParse(tbCopies.Text, out m_copies);
 
             // The argument order must match the native signature exactly. It mirrors
             // GetPrinterInfo so a load followed by a save round-trips every field. The driver

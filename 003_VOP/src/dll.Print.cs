@@ -8,10 +8,8 @@ namespace VOP
     /// </summary>
     public static partial class dll
     {
-        private const string c_printDll = "vop.dll";
-
         // The 24 driver settings, in the order PrintSettingPageAlpha reads and saves them.
-        [DllImport(c_printDll, CharSet = CharSet.Unicode)]
+        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern int GetPrinterInfo(string printerName,
             ref sbyte paperSize, ref sbyte paperOrientation, ref sbyte mediaType, ref sbyte paperOrder,
             ref sbyte printQuality, ref sbyte scalingType, ref short drvScalingRatio, ref sbyte nupNum,
@@ -20,7 +18,7 @@ namespace VOP
             ref sbyte tonerSaving, ref short copies, ref sbyte booklet, ref sbyte watermark,
             ref sbyte header_footer, ref sbyte CropMarks, ref sbyte NupPageOrder, ref sbyte NupFlags);
 
-        [DllImport(c_printDll, CharSet = CharSet.Unicode)]
+        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern int SavePrinterSettingsData(
             sbyte paperSize, sbyte paperOrientation, sbyte mediaType, sbyte paperOrder,
             sbyte printQuality, sbyte scalingType, short drvScalingRatio, sbyte nupNum,
@@ -29,57 +27,57 @@ namespace VOP
             sbyte tonerSaving, short copies, sbyte booklet, sbyte watermark,
             sbyte header_footer, sbyte CropMarks, sbyte NupPageOrder, sbyte NupFlags);
 
-        [DllImport(c_printDll, CharSet = CharSet.Unicode)]
+        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern int SaveFixToPaperSizeData(sbyte fixToPaperSize, short scalingRatio);
 
         /// <summary>
         /// Writes the saved settings to the printer's driver for a job of the given print type.
         /// </summary>
-        [DllImport(c_printDll, CharSet = CharSet.Unicode)]
+        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern int SetPrinterInfo(string printerName, sbyte printType);
 
         /// <summary>
         /// The driver's paper names, in the order of GetPaperSizes.
         /// </summary>
-        [DllImport(c_printDll, CharSet = CharSet.Unicode)]
+        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern int GetPaperNames(string printerName,
             [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_BSTR)] out string[] paperNames);
 
         /// <summary>
         /// Fills paperSizes (width, height) and sets count to the number filled.
         /// </summary>
-        [DllImport(c_printDll, CharSet = CharSet.Unicode)]
+        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern int GetPaperSizes(string printerName, [In, Out] POINT[] paperSizes, ref int count);
 
         /// <summary>
         /// Loads the printer's current driver settings (the selected printer changed).
         /// </summary>
-        [DllImport(c_printDll, CharSet = CharSet.Unicode)]
+        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern int InitPrinterData(string printerName);
 
-        [DllImport(c_printDll, CharSet = CharSet.Unicode)]
+        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern int SetPrinterSettingsInitData(bool isInit);
 
         /// <summary>
         /// Puts the driver's settings back as they were before this program changed them.
         /// </summary>
-        [DllImport(c_printDll, CharSet = CharSet.Unicode)]
+        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern int RecoverDevModeData();
 
         /// <summary>
         /// Starts an image print job; the pictures follow through AddImagePath, DoPrintIdCard prints them.
         /// </summary>
-        [DllImport(c_printDll, CharSet = CharSet.Unicode)]
+        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern bool PrintInit(string printerName, string jobDescription, int printType, string sizeName,
             bool fitToPage, int duplexType, bool isPortrait, int scalingRatio);
 
-        [DllImport(c_printDll, CharSet = CharSet.Unicode)]
+        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern bool AddImagePath(string fileName);
 
         /// <summary>
         /// Prints the pictures added since PrintInit; returns a PrintError value.
         /// </summary>
-        [DllImport(c_printDll, CharSet = CharSet.Unicode)]
+        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern int DoPrintIdCard();
     }
 }
