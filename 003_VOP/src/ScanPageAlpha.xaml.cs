@@ -956,8 +956,8 @@ namespace VOP
             foreach (DriveInfo drive in DriveInfo.GetDrives())
             {
                 // DriveInfo.Name has the form "C:\", matching the three-character prefix taken in
-                // DoseHasEnoughSpace.
-                if (drive.IsReady && drive.Name == driveName)
+                // DoseHasEnoughSpace, in either case.
+                if (drive.IsReady)
                 {
                     if (string.Compare(drive.Name, driveName, StringComparison.OrdinalIgnoreCase) == 0)
                     {
