@@ -90,22 +90,22 @@ namespace VOP
 		{
 			PrintError printError = PrintError.Print_OK;
 			string selectedPrinter = this.m_MainWin.winFileSelectionPage.m_selectedPrinter;
-			Uri uri = new Uri("pack://application:,,, /Images/打印测试页.jpg");
+			Uri uri = new Uri("pack://application:,,,/Images/打印测试页.jpg");
 			bool flag = common.IsModel_XinChuang(selectedPrinter);
 			if (flag)
 			{
-				uri = new Uri("pack://application:,,, /Images/信创版本测试页.jpg");
+				uri = new Uri("pack://application:,,,/Images/信创版本测试页.jpg");
 			}
 			else
 			{
 				bool flag2 = common.IsModel_Gray(selectedPrinter);
 				if (flag2)
 				{
-					uri = new Uri("pack://application:,,, /Images/2B版本测试页.jpg");
+					uri = new Uri("pack://application:,,,/Images/2B版本测试页.jpg");
 				}
 				else
 				{
-					uri = new Uri("pack://application:,,, /Images/打印测试页.jpg");
+					uri = new Uri("pack://application:,,,/Images/打印测试页.jpg");
 				}
 			}
 			Thread workerThread = new Thread(delegate()

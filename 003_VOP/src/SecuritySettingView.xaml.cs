@@ -155,9 +155,6 @@ namespace VOP
             }
             else
             {
-                // On failure the checkbox is inverted; after a checkbox click this undoes the
-                // toggle the click just made.
-                chkJobAutoCancel.IsChecked = !chkJobAutoCancel.IsChecked;
                 m_NormalToastHelper.ShowToast(this.TryFindResource("ResStr_Setting_Apply_Result_Fail") as string);
             }
 
@@ -169,7 +166,11 @@ namespace VOP
         /// </summary>
         private void OnClickCheckBox(object sender, RoutedEventArgs e)
         {
-            apply();
+            // A failed send undoes the toggle the click just made.
+            if (!apply())
+            {
+                chkJobAutoCancel.IsChecked = !chkJobAutoCancel.IsChecked;
+            }
         }
 
         private void btnApply_Click(object sender, RoutedEventArgs e)

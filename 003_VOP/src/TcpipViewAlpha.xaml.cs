@@ -956,15 +956,15 @@ namespace VOP
                     }
                 }
 
-                // Here Apply follows only the box just edited. OnStatusUpdate instead requires all
-                // eight validity flags.
+                // As in OnStatusUpdate, Apply needs all eight validity flags.
                 if (common.IsOffline(m_currentStatus))
                 {
                     btnApply.IsEnabled = false;
                 }
                 else
                 {
-                    if (bEnableApply)
+                    if (bEnableApply && m_bSubmaskValidate && m_bIPValidate && m_bGatewayValidate && m_bDNSValidate &&
+                        m_bSubmaskValidate_wifi && m_bIPValidate_wifi && m_bGatewayValidate_wifi && m_bDNSValidate_wifi)
                     {
                         btnApply.IsEnabled = true;
                     }
@@ -1165,8 +1165,8 @@ namespace VOP
                         ipInfo.DNS = new IPAddress(arr);
 
                         AsyncWorker asyncWorker = new AsyncWorker(Window.GetWindow(this));
-                        // The out argument replaces ipInfo with the reply, so CmdResult is read
-                        // from the reply and not from the record built above.
+                        // The record built above is sent, and the reply replaces it, so CmdResult
+                        // is read from the reply.
                         if (asyncWorker.InvokeMethod(printName, ref ipInfo, DllMethodType.SetIpInfoPlus, this))
                         {
                             if (ipInfo != null && 0 == ipInfo.CmdResult)
@@ -1277,7 +1277,8 @@ namespace VOP
                     ((string)FindResource("ResStr_Warning")));
             }
 
-            return bRet;
+            // Every step tried has succeeded; a failed one returned false above.
+            return true;
         }
 
         /// <summary>
@@ -1443,7 +1444,7 @@ namespace VOP
 
                     string printName = ((MainWindow)App.Current.MainWindow).winFileSelectionPage.m_selectedPrinter;
                     ipInfo.PrinterName = printName;
-                    ipInfo.IpVersion = TcpIpSetting.m_mode_ipversion;
+                    ipInfo.IpVersion = TcpIpSetting_wifi.m_mode_ipversion;
                     ipInfo.IpAddressMode = (EnumIPType)modeIpAddress;
                     arr[0] = ip0; arr[1] = ip1; arr[2] = ip2; arr[3] = ip3;
                     ipInfo.Ip = new IPAddress(arr);
@@ -1777,7 +1778,7 @@ namespace VOP
                 }
                 else if ((1 == initPrint) && (26 < pwd.Length))
                 {
-                    pwd = pwd.Substring(1, 26);
+                    pwd = pwd.Substring(0, 26);
                 }
                 Byte currentStatus = 0;
                 int res = dll.GetWifiChangeStatus(((MainWindow)App.Current.MainWindow).winFileSelectionPage.m_selectedPrinter, ref currentStatus);
@@ -1850,8 +1851,8 @@ namespace VOP
 
         /// <summary>
         /// Sends the network, key, encryption and key ID with SetWiFiInfoSecure once
-        /// is_InputVailibleSecure passes. With no security the password is sent as null. When
-        /// validation fails with an SSID outside 1 to 32 characters, no message is shown here.
+        /// is_InputVailibleSecure passes. With no security the password is sent as null. An SSID
+        /// outside 1 to 32 characters gets ResStr_Msg_9, as in applyWiFi.
         /// </summary>
         public bool applyWiFiSecure()
         {
@@ -1921,7 +1922,13 @@ namespace VOP
                         ((string)FindResource("ResStr_Warning")));
                 }
             }
-            else if (ssid.Length > 0 && ssid.Length <= 32)
+            else if (ssid.Length <= 0 || ssid.Length > 32)
+            {
+                VOP.Controls.MessageBoxEx.Show(VOP.Controls.MessageBoxExStyle.Yes, Window.GetWindow(this),
+                    ((string)FindResource("ResStr_Msg_9")),
+                    ((string)FindResource("ResStr_Warning")));
+            }
+            else
             {
                 if (1 == initPrint)
                 {
@@ -2226,6 +2233,7 @@ namespace VOP
                     {
                         items.Style = this.FindResource("customComboBoxItemWiFi") as Style;
                         items.Content = ssidStrTemp;
+                        items.DataContext = i;
                         // Tags pair the encryption value with the connected flag.
                         // OncboWiFiNameSelectionChanged maps them back to cboEncrytion by these
                         // exact strings. Encryption values other than 0, 1, 3, 4 and 5 leave Tag
@@ -2423,7 +2431,7 @@ namespace VOP
                     case 26://condition for 26 or 10 bytes
                         foreach (char c in _pwd)
                         {
-                            if (!char.IsDigit(c) && !(('@' <= c) && (c <= 'E')) && !(('`' <= c) && (c <= 'e')))//if pwd include illegal ch,pwd is invaild
+                            if (!(('1' <= c) && (c <= ':')) && !(('B' <= c) && (c <= 'G')) && !(('b' <= c) && (c <= 'g')))//key is shifted by one: hex digits are '1'..':', 'B'..'G', 'b'..'g'
                             {
                                 bVaild = false;
                                 break;
@@ -2467,7 +2475,7 @@ namespace VOP
                             {
                                 foreach (char c in _pwd)
                                 {
-                                    if (!char.IsDigit(c) && !(('@' <= c) && (c <= 'E')) && !(('`' <= c) && (c <= 'e')))//if pwd include illegal ch,pwd is invaild
+                                    if (!(('1' <= c) && (c <= ':')) && !(('B' <= c) && (c <= 'G')) && !(('b' <= c) && (c <= 'g')))//key is shifted by one: hex digits are '1'..':', 'B'..'G', 'b'..'g'
                                     {
                                         bVaild = false;
                                         break;
@@ -2499,22 +2507,24 @@ namespace VOP
             {
                 return;
             }
-            // Selecting the network stored in wifiSetting restores its password, and any other
-            // network clears both boxes. Clearing raises PasswordChanged with length 0, which
-            // leaves m_bPasswordChanged as it was. Setting the encryption index then runs
-            // UpdateControlsStatus.
+            // Selecting the network stored in wifiSettingSecure shows its placeholder again, so
+            // the stored key is what gets sent, as after SetUIValuesSecure. Any other network
+            // clears both boxes and marks the key as changed, so the stored key is not sent for
+            // it. Setting the encryption index then runs UpdateControlsStatus.
             var selection = cboWiFiName.SelectedItem as ComboBoxItem;
             if (selection != null)
             {
-                if ((string)selection.Content == wifiSetting.m_ssid)
+                if ((string)selection.Content == wifiSettingSecure.m_ssid)
                 {
-                    tbPwd.Text = wifiSetting.m_pwd;
-                    pbPwd.Password = wifiSetting.m_pwd;
+                    m_bPasswordChanged = false;
+                    tbPwd.Text = SecureStringToUnsafeStringWithDecode(wifiSettingSecure.m_pwd);
+                    pbPwd.Password = new string('*', (wifiSettingSecure.m_pwd != null) ? wifiSettingSecure.m_pwd.Length : 0);
                 }
                 else
                 {
                     tbPwd.Text = "";
                     pbPwd.Password = "";
+                    m_bPasswordChanged = true;
                 }
 
                 switch ((string)selection.Tag)
@@ -2622,13 +2632,13 @@ namespace VOP
             var i = cboEncrytion.SelectedItem as ComboBoxItem;
             if ((i != null) && (i.DataContext != null))
             {
-                // The SSID sent is the raw SsidList entry at the selected index, not the
-                // UnicodessidList text shown in the list. The combo items therefore have to stay
-                // in the same order as g_rec.SsidList. SelectedIndex is non-negative only once
-                // cbo_ssid_refresh has added items, which is also where g_rec is set.
+                // The SSID sent is the raw SsidList entry of the selected item, not the
+                // UnicodessidList text shown in the list; each item keeps its g_rec position in
+                // DataContext, as entries with an empty name are skipped. SelectedIndex is
+                // non-negative only once cbo_ssid_refresh has added items and set g_rec.
                 if (cboWiFiName.SelectedIndex >= 0)
                 {
-                    ssid = g_rec.SsidList[cboWiFiName.SelectedIndex];
+                    ssid = g_rec.SsidList[(int)((ComboBoxItem)cboWiFiName.SelectedItem).DataContext];
                 }
                 encryption = (byte)(i.DataContext);
                 string _pwd;

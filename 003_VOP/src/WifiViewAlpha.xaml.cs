@@ -297,11 +297,10 @@ namespace VOP
                 else if (encryption == (byte)EnumEncryptType.WEP)
                 {
                     // The WEP limit is 26, and MaxLength also caps the key at 26, so this cut only
-                    // acts if a longer key gets past both. Substring(1, 26) starts at the second
-                    // character.
+                    // acts if a longer key gets past both.
                     if (pwd.Length > 26)
                     {
-                        pwd = pwd.Substring(1, 26);
+                        pwd = pwd.Substring(0, 26);
                     }
                 }
 
