@@ -523,6 +523,7 @@ namespace VOP
             set
             {
                 _MainWin = value;
+                winSettingPage.m_MainWin = value;
             }
         }
         /// <summary>

@@ -1884,8 +1884,8 @@ namespace VOP
                 {
                     Win32.OutputDebugString("apply->dll.GetWifiChangeStatus() ---> failed...  ， Result =    " + res.ToString());
                 }
-                // The selected list index is passed along with the SSID.
-                int _selectedIndex = cboWiFiName.SelectedIndex;
+                // The network's position in the AP list is passed along with the SSID.
+                int _selectedIndex = (cboWiFiName.SelectedIndex >= 0) ? (int)((ComboBoxItem)cboWiFiName.SelectedItem).DataContext : cboWiFiName.SelectedIndex;
                 WiFiInfoRecordSecure rec = new WiFiInfoRecordSecure(((MainWindow)App.Current.MainWindow).winFileSelectionPage.m_selectedPrinter,
                                                status, 0, ssid, (0 == initPrint) ? null : pwd,
                                                (EnumEncryptType)initPrint, wepKeyId, _selectedIndex);
