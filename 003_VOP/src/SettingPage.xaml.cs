@@ -60,10 +60,13 @@ namespace VOP
         }
 
         /// <summary>
-        /// Selects the first item, so the window opens on the network view.
+        /// Selects the first item, so the window opens on the network view. The window is shown
+        /// again and again, so the view is hosted anew and its Loaded reads the printer again.
         /// </summary>
         public void CheckDefaultButton()
         {
+            settingView.Child = null;
+            btnNetwork.IsChecked = false;
             btnNetwork.IsChecked = true;
         }
 
