@@ -54,7 +54,7 @@ namespace VOP
 
                 // The client rect and SetWindowPos work in physical pixels, so the DIP overflow is
                 // scaled by the window DPI. For example, 32 DIPs over at scale 1.5 adds 48 pixels.
-                float fScale = dll.GetDpiForWindow(hWindow) / dll.DpiBase;
+                float fScale = (float)dll.GetDpiForWindow(hWindow) / (float)dll.DpiBase;
 
                 int iOffset = iHeight - defaultHeight;
 
