@@ -96,7 +96,7 @@ namespace VOP
             // remove spinner
             this.waitCheckCount++;
             // With the 100 ms interval, 200 ticks is about 20 seconds of checking with no result
-            // before the page falls back to Check_Failed. The count is only cleared here.
+            // before the page falls back to Check_Failed.
             if (this.waitCheckCount > 200)
             {
                 this.waitCheckCount = 0;
@@ -547,6 +547,7 @@ namespace VOP
             // A foreground thread keeps the process alive until the device query returns.
             thread.IsBackground = false;
             this.isUpdateThreadRun = true;
+            this.waitCheckCount = 0;
             // The spinner and its 20-second limit start before the query runs. The outcome arrives
             // only as a WM_DEVICEINFO_CHANGE message.
             UpdateUI(FWUIMode.Check);
