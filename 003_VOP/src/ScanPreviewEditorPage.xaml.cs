@@ -138,24 +138,37 @@ namespace VOP
         }
 
         /// <summary>
-        /// Every file of the page is edited in place: the original that goes into the PDF, the
-        /// view and thumbnail pictures, and the JPEG in the scan folder.
+        /// The original that goes into the PDF and the view and thumbnail pictures are edited into
+        /// new files of the cache folder (the original may still be held open by a PDF save); the
+        /// JPEG in the scan folder is edited in place.
         /// </summary>
         private void ApplyButtonClick(object sender, RoutedEventArgs e)
         {
             if (IsChanged())
             {
                 bool ok = true;
-                foreach (string path in new string[] { m_images.m_pathOrig, m_images.m_pathView, m_images.m_pathThumb, m_images.m_vopScanPath })
+                string tick = (Environment.TickCount & int.MaxValue).ToString("D10");
+                string[] sources = new string[] { m_images.m_pathOrig, m_images.m_pathView, m_images.m_pathThumb };
+                string[] edited = new string[sources.Length];
+                for (int i = 0; i < sources.Length && ok; i++)
                 {
-                    if (File.Exists(path) && !RunVopHelper(path, path))
-                    {
-                        ok = false;
-                    }
+                    edited[i] = Path.Combine(Path.GetDirectoryName(sources[i]), "vopEdit" + i + tick + ".jpg");
+                    ok = RunVopHelper(sources[i], edited[i]);
                 }
 
-                // The setter loads the edited thumbnail.
-                m_img.m_images = m_images;
+                if (ok)
+                {
+                    m_images.m_pathOrig = edited[0];
+                    m_images.m_pathView = edited[1];
+                    m_images.m_pathThumb = edited[2];
+                    if (File.Exists(m_images.m_vopScanPath))
+                    {
+                        ok = RunVopHelper(m_images.m_vopScanPath, m_images.m_vopScanPath);
+                    }
+
+                    // The setter loads the edited thumbnail.
+                    m_img.m_images = m_images;
+                }
 
                 if (!ok)
                 {
