@@ -33,6 +33,13 @@ namespace VOP
             public bool Online;
         }
 
+        /// <summary>
+        /// Driver name of each printer as last listed, so the model checks of the status updates do
+        /// not query the spooler each time. Refreshed whenever the printers are listed.
+        /// </summary>
+        private static Dictionary<string, string> m_driverNames = new Dictionary<string, string>();
+        private static readonly object m_driverNamesLock = new object();
+
         private static List<SpoolerPrinter> GetInstalledPrinters()
         {
             List<SpoolerPrinter> list = new List<SpoolerPrinter>();
@@ -57,6 +64,10 @@ namespace VOP
             catch (Exception ex)
             {
                 System.Diagnostics.Trace.WriteLine("GetInstalledPrinters: " + ex.Message);
+            }
+            lock (m_driverNamesLock)
+            {
+                m_driverNames = list.ToDictionary(p => p.Name, p => p.DriverName);
             }
             return list;
         }
@@ -84,13 +95,54 @@ namespace VOP
         }
 
         /// <summary>
-        /// Names of this maker's installed printers for the device the panel was started for,
-        /// online ones first; the first is the one the panel drives.
+        /// Names of this maker's installed printers on the port type the panel was started for
+        /// (MainWindow.currentPortType), online ones first; the first is the one the panel drives.
         /// </summary>
         public static void GetSupportPrintersByDevice(List<string> printerNames)
         {
             printerNames.Clear();
-            printerNames.AddRange(GetSupportPrinters().OrderBy(p => p.Online ? 0 : 1).Select(p => p.Name));
+            List<string> tcpipPorts = GetTcpipPortNames();
+            printerNames.AddRange(GetSupportPrinters()
+                .Where(p => GetPortType(p.PortName, tcpipPorts) == MainWindow.currentPortType)
+                .OrderBy(p => p.Online ? 0 : 1)
+                .Select(p => p.Name));
+        }
+
+        /// <summary>
+        /// USB ports are named USBnnn; network ports are the spooler's standard TCP/IP ports and
+        /// WSD ports; any other port (the device host's) is the cloud port.
+        /// </summary>
+        private static EnumPortType GetPortType(string portName, List<string> tcpipPorts)
+        {
+            if (portName.StartsWith("USB", StringComparison.OrdinalIgnoreCase))
+            {
+                return EnumPortType.PT_USB;
+            }
+            if (tcpipPorts.Contains(portName) || portName.StartsWith("WSD", StringComparison.OrdinalIgnoreCase))
+            {
+                return EnumPortType.PT_TCPIP;
+            }
+            return EnumPortType.PT_HWCPort;
+        }
+
+        private static List<string> GetTcpipPortNames()
+        {
+            List<string> names = new List<string>();
+            try
+            {
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Name FROM Win32_TCPIPPrinterPort"))
+                {
+                    foreach (ManagementObject port in searcher.Get())
+                    {
+                        names.Add((port["Name"] as string) ?? "");
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.WriteLine("GetTcpipPortNames: " + ex.Message);
+            }
+            return names;
         }
 
         /// <summary>
@@ -98,12 +150,23 @@ namespace VOP
         /// </summary>
         public static bool GetPrinterDrvName(string printerName, ref string drvName)
         {
-            SpoolerPrinter printer = GetInstalledPrinters().FirstOrDefault(p => p.Name == printerName);
-            if (printer == null || printer.DriverName == "")
+            string name;
+            bool known;
+            lock (m_driverNamesLock)
+            {
+                known = m_driverNames.TryGetValue(printerName ?? "", out name);
+            }
+            if (!known)
+            {
+                // A printer added since the last listing.
+                SpoolerPrinter printer = GetInstalledPrinters().FirstOrDefault(p => p.Name == printerName);
+                name = (printer != null) ? printer.DriverName : "";
+            }
+            if (string.IsNullOrEmpty(name))
             {
                 return false;
             }
-            drvName = printer.DriverName;
+            drvName = name;
             return true;
         }
 
@@ -221,7 +284,7 @@ namespace VOP
         }
 
         /// <summary>
-        /// Banner text for a status that shows the banner: the string "ResStr_" + status name from
+        /// Banner text for a status that shows the banner: the string "ResStr_Status_" + status name from
         /// owner's resources; "" for the states without a banner or without a string.
         /// </summary>
         public static string GetErrorMsg(EnumStatus status, EnumMachineJob job, FrameworkElement owner, EnumABCModels model)
@@ -233,7 +296,7 @@ namespace VOP
                 case StatusDisplayType.Busy_Copying_Info:
                 case StatusDisplayType.Warning:
                 case StatusDisplayType.Error:
-                    return (owner.TryFindResource("ResStr_" + status.ToString()) as string) ?? "";
+                    return (owner.TryFindResource("ResStr_Status_" + status.ToString()) as string) ?? "";
                 default:
                     return "";
             }
