@@ -262,7 +262,12 @@ namespace VopHelper
 				Bitmap imgbmp = (Bitmap)img;
 				// The pixel work needs three bytes a pixel.
 				if ((nowContrast != 0 || nowBrightness != 0) && IsIndexedPixelFormat(imgbmp.PixelFormat))
-					imgbmp = imgbmp.Clone(new Rectangle(0, 0, imgbmp.Width, imgbmp.Height), PixelFormat.Format24bppRgb);
+				{
+					Bitmap rgb = new Bitmap(imgbmp.Width, imgbmp.Height, PixelFormat.Format24bppRgb);
+					using (Graphics g = Graphics.FromImage(rgb))
+						g.DrawImage(imgbmp, 0, 0, imgbmp.Width, imgbmp.Height);
+					imgbmp = rgb;
+				}
 				if (nowContrast != 0)
 					imgbmp = SetContrast(imgbmp, nowContrast);
 				if (nowBrightness != 0)

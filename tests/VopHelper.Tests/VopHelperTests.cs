@@ -18,7 +18,7 @@ namespace VopHelper.Tests
 
         static int Run(params string[] args)
         {
-            string exe = Path.Combine(Path.GetDirectoryName(typeof(VopHelperTests).Assembly.Location), "VopHelper.exe");
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VopHelper.exe");
             string quoted = string.Join(" ", Array.ConvertAll(args, a => "\"" + a + "\""));
             bool mono = Type.GetType("Mono.Runtime") != null;
             var psi = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\" " + quoted : quoted) { UseShellExecute = false };
@@ -31,7 +31,7 @@ namespace VopHelper.Tests
 
         // A 30 x 20 picture (rows of 90 bytes, padded to 92): left half grey 100, right half grey 200,
         // with a black 6 x 6 mark in the top-left corner.
-        string MakePicture(string name, PixelFormat format = PixelFormat.Format24bppRgb)
+        string MakePicture(string name, ImageFormat format = null)
         {
             string path = Path.Combine(m_dir, name);
             using (var bmp = new Bitmap(30, 20, PixelFormat.Format24bppRgb))
@@ -42,11 +42,7 @@ namespace VopHelper.Tests
                         int v = x < 6 && y < 6 ? 0 : (x < 15 ? 100 : 200);
                         bmp.SetPixel(x, y, Color.FromArgb(v, v, v));
                     }
-                if (format == PixelFormat.Format24bppRgb)
-                    bmp.Save(path, ImageFormat.Bmp);
-                else
-                    using (var indexed = bmp.Clone(new Rectangle(0, 0, 30, 20), format))
-                        indexed.Save(path, ImageFormat.Png);
+                bmp.Save(path, format ?? ImageFormat.Bmp);
             }
             return path;
         }
@@ -91,11 +87,11 @@ namespace VopHelper.Tests
         [Fact]
         public void Adjusts_an_indexed_picture()
         {
-            string src = MakePicture("grey.png", PixelFormat.Format8bppIndexed);
+            string src = MakePicture("indexed.gif", ImageFormat.Gif);   // loads as 8bpp indexed
             string dst = Path.Combine(m_dir, "dst.jpg");
             Assert.Equal(0, Run(src, dst, "0", "0", "30"));
             using (var bmp = new Bitmap(dst))
-                Assert.InRange(Grey(bmp, 20, 10), 120, 140);
+                Assert.InRange(Grey(bmp, 20, 10), 220, 240);
         }
 
         [Fact]
