@@ -422,7 +422,7 @@ namespace Installer
                         ClearPassBox();
 
                         ComboBoxItem tItem = null;
-                        if (SecurityType.Items.Count < 5)
+                        if (SecurityType.Items.Count < 6)
                         {
                             tItem = new ComboBoxItem();
                             tItem.Content = (string)this.FindResource("ResStr_Choose_an_option");
@@ -459,12 +459,12 @@ namespace Installer
                 return;
             }
 
-            // When SecurityType holds 5 items, index 1 is taken as the no-security entry here.
+            // When SecurityType holds 6 items (the prompt inserted), index 1 is taken as the no-security entry here.
             // Otherwise index 0 is. Next is enabled for a non-empty SSID when that entry is
             // selected and shown. Otherwise it needs a non-empty key. As a side effect, PStext is
             // copied from whichever key box is active.
             int mIndex = 0;
-            if (5 == SecurityType.Items.Count)
+            if (6 == SecurityType.Items.Count)
             {
                 mIndex++;
             }
@@ -673,8 +673,6 @@ namespace Installer
         public void setConnectByHand()
         {
             WifiInfo.SSID = SSidTextBox.Text.Trim();
-            // Index 4 has no branch here, so EncryptType and AuthMode keep the values WifiInfo
-            // held before.
             int selectIndex = SecurityType.SelectedIndex;
             if (selectIndex == 0)
             {
@@ -695,6 +693,11 @@ namespace Installer
             {
                 WifiInfo.EncryptType = 12;//mixed mode
                 WifiInfo.AuthMode = 12;
+            }
+            else if (4 == selectIndex)
+            {
+                WifiInfo.EncryptType = 16;//WPA3
+                WifiInfo.AuthMode = 16;
             }
         }
         /// <summary>
@@ -748,15 +751,15 @@ namespace Installer
                 return;
             }
             int mSel = SecurityType.SelectedIndex;
-            // With 5 items, WEP is taken to be at index 2 and no security at index 1. Otherwise
+            // With 6 items, WEP is taken to be at index 2 and no security at index 1. Otherwise
             // they are at 1 and 0. mSel is read before any item is removed below.
-            int mIndex = (5 == SecurityType.Items.Count) ? 2 : 1;
+            int mIndex = (6 == SecurityType.Items.Count) ? 2 : 1;
             int mIndex2 = 0;
-            if (5 == SecurityType.Items.Count)
+            if (6 == SecurityType.Items.Count)
             {
                 mIndex2++;
                 ComboBoxItem selectItem = (ComboBoxItem)SecurityType.Items.GetItemAt((int)SecurityType.SelectedIndex);
-                if (5 == SecurityType.Items.Count && selectItem.Content.Equals((string)this.FindResource("ResStr_Choose_an_option")) == false)
+                if (6 == SecurityType.Items.Count && selectItem.Content.Equals((string)this.FindResource("ResStr_Choose_an_option")) == false)
                 {
                     SecurityType.Items.RemoveAt(0);
                 }
@@ -1377,11 +1380,7 @@ namespace Installer
 
                 for (int i = 0; i < cnt; i++)
                 {
-                    fixed (byte* pu = new byte[(uint)Marshal.SizeOf(typeof(DEV_ACCESS_POINT_ENTRY_INFO))])
-                    {
-                        App.WifiIntPtr[i] = new IntPtr(pu);
-
-                    }
+                    App.WifiIntPtr[i] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(DEV_ACCESS_POINT_ENTRY_INFO)));
                     App.WifiDeviceInfo[i] = new DeviceInfo();
                 }
 
@@ -1468,7 +1467,7 @@ namespace Installer
             if (IsSelected == false)
             {
                 ClearPassBox();
-                if (5 == SecurityType.Items.Count)
+                if (6 == SecurityType.Items.Count)
                 {
                     SecurityType.Items.RemoveAt(0);
                 }
@@ -1621,7 +1620,7 @@ namespace Installer
                 SetHeightForSsidDropPanel();
                 ClearPassBox();
                 ComboBoxItem tItem = null;
-                if (SecurityType.Items.Count < 5)
+                if (SecurityType.Items.Count < 6)
                 {
                     tItem = new ComboBoxItem();
                     tItem.Content = (string)this.FindResource("ResStr_Choose_an_option");
@@ -1638,7 +1637,7 @@ namespace Installer
             if (App.gwifisettingmodel == 1)
             {
                 SSidBox.SelectedIndex = 0;
-                for (int i = 0; i < App.WifiDeviceInfo.Length; i++)
+                for (int i = 0; App.WifiDeviceInfo != null && i < App.WifiDeviceInfo.Length; i++)
                 {
                     if(App.gstrSSIDName.Equals(App.WifiDeviceInfo[i].SSID.Trim()))
                     {

@@ -81,9 +81,7 @@ namespace Installer
                             // we only allocate buffer
                             // kernel gives them buffers
                             // just cross check dont take their pointers directly
-                            byte[] buffer = new byte[Marshal.SizeOf(typeof(WlanProfileInfo))];
-                            fixed (byte* b = buffer)
-                                p[i] = (IntPtr)b;
+                            p[i] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WlanProfileInfo)));
                         }
 
                     unsafe
@@ -92,7 +90,7 @@ namespace Installer
                         err = Win32.GetWifiAp(p);
                         if (err != 0)
                         {
-                            WlanProfileInfo wlanProfileInfo = (WlanProfileInfo)Marshal.PtrToStructure((IntPtr)(Int64)(UInt32)(Int32)p[0], typeof(WlanProfileInfo));
+                            WlanProfileInfo wlanProfileInfo = (WlanProfileInfo)Marshal.PtrToStructure(p[0], typeof(WlanProfileInfo));
                             strSSIDName = Marshal.PtrToStringAuto(wlanProfileInfo.strSSIDName).ToString();
                             Win32.ReleaseGetWifiAp(p);
                         }

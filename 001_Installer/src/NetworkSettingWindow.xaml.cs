@@ -1,9 +1,7 @@
 using System.Windows.Controls;
 using System.ServiceProcess;
 
-using Installer.Contracts;
 using Installer.States;
-using LanguageResource;
 
 using System.Windows;
 using System.Windows.Input;

@@ -49,6 +49,7 @@ namespace Installer
             this.Width *= App.gScalingRate;
             this.Height *= App.gScalingRate;
 
+            txtBlock_Line_2.Text = strTip_Line2;
             nEvaluateMillsecond = evaluateMillsecond_;
             CurrentInstallOption = installOption;
             ErrorStatus = InstallError.Error_Success;
@@ -124,6 +125,7 @@ namespace Installer
                     case ProcessBarOptions.Process_Install_WiFi:
                     case ProcessBarOptions.Process_Install_Nets:
                         ErrorStatus = InstallSetup(CurrentInstallOption);
+                        bDialogResult = (InstallError.Error_Success == ErrorStatus);
                         break;
                     case ProcessBarOptions.Process_CheckNetWorkStatus:
                         CheckNetWorkStatus();
@@ -255,7 +257,7 @@ namespace Installer
                 }
                 catch (System.ComponentModel.Win32Exception)
                 {
-                    return InstallError.Error_Success;
+                    return InstallError.Error_PathNotExist;
                 }
 
                 // Blocks the worker thread until setup exits; the bar waits at 99 meanwhile.

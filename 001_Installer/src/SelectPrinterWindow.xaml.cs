@@ -52,8 +52,7 @@ namespace Installer
                 IntPtr[] pInfo = new IntPtr[1];
                 for (int i = 0; i < 1; i++)
                 {
-                    fixed (byte* ptmp = new byte[Marshal.SizeOf(typeof(WlanProfileInfo))])
-                        pInfo[i] = (IntPtr)ptmp;
+                    pInfo[i] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WlanProfileInfo)));
                 }
                 int nRet = Win32.GetWifiAp(pInfo);
 
@@ -61,7 +60,7 @@ namespace Installer
                 // that case.
                 if (nRet != 0)
                 {
-                    WlanProfileInfo wlanInfo = (WlanProfileInfo)(Marshal.PtrToStructure((IntPtr)(uint)(int)(IntPtr)pInfo[0], typeof(WlanProfileInfo)));
+                    WlanProfileInfo wlanInfo = (WlanProfileInfo)(Marshal.PtrToStructure(pInfo[0], typeof(WlanProfileInfo)));
                     IntPtr ptr = wlanInfo.strSSIDName;
                     strSSIDName = Marshal.PtrToStringAuto(ptr).ToString();
                     Win32.ReleaseGetWifiAp(pInfo);
@@ -466,7 +465,7 @@ namespace Installer
             Win32.OutputDebugString("SelectPrinterWindow_Closing  Begin..");
             // Only a close without Next asks to cancel the installation. Answering No keeps the
             // window open.
-            if (StateId.State_Null == nextStateId)
+            if (StateId.State_Exit == nextStateId)
             {
                 if (MessageBoxExResult.Yes == MessageBoxEx.Show(MessageBoxExStyle.YesNo, this, (string)this.FindResource("ResStr_Are_you_sure_you_want_to_cancel_the_installation"), (string)this.FindResource("ResStr_Waring")))
                 {

@@ -238,9 +238,7 @@ namespace Installer
                 IntPtr[] pBlock = new IntPtr[1];
                 for (int i = 0; i < 1; i++)
                 {
-                    byte[] pBlockInner = new byte[Marshal.SizeOf(typeof(WlanProfileInfo))];
-                    fixed (byte* pPointer = pBlockInner)
-                        pBlock[i] = (IntPtr)pPointer;
+                    pBlock[i] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WlanProfileInfo)));
                 }
 
                 int nRet = Win32.GetWifiAp(pBlock);
@@ -248,7 +246,7 @@ namespace Installer
                 // and the block released.
                 if (nRet != 0) //获取到ssid和密码
                 {
-                    WlanProfileInfo xWlanProfileInfo = (WlanProfileInfo)Marshal.PtrToStructure((IntPtr)(UInt32)pBlock[0], typeof(WlanProfileInfo));
+                    WlanProfileInfo xWlanProfileInfo = (WlanProfileInfo)Marshal.PtrToStructure(pBlock[0], typeof(WlanProfileInfo));
                     strSSIDName = Marshal.PtrToStringAuto(xWlanProfileInfo.strSSIDName).ToString();
                     Win32.ReleaseGetWifiAp(pBlock);
                 }

@@ -546,9 +546,9 @@ namespace Installer
 		private void SelectPrinterWindowEx_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             Win32.OutputDebugString("SelectPrinterWindow_Closing  Begin..");
-            // Asks for confirmation only when the next state is State_Return. Any other close goes
-            // ahead.
-            if (StateId.State_Return == nextStateId)
+            // Asks for confirmation only when no next state was chosen (State_Exit). Any other close
+            // goes ahead.
+            if (StateId.State_Exit == nextStateId)
             {
                 if (MessageBoxExResult.Yes == MessageBoxEx.Show(MessageBoxExStyle.YesNo, this, (string)this.FindResource("ResStr_Are_you_sure_you_want_to_cancel_the_installation"), (string)this.FindResource("ResStr_Waring"), null))
                 {

@@ -29,9 +29,8 @@ namespace Installer.States
             if (dialogResult == true)
             {
 
-                // Result 0 goes to State_ConnectWifi; any other value goes straight to the Wi-Fi
-                // install.
-                if (win.Result == 0)
+                // Back goes to State_ConnectWifi; Next goes straight to the Wi-Fi install.
+                if (win.Result == ConnectResultType.BACK)
                 {
                     GoToNextState(StateId.State_ConnectWifi);
                 }
