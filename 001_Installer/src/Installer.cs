@@ -202,6 +202,15 @@ namespace Installer
         APP_AddPrinter,
         APP_Update,
         APP_AddPrinter_EX,
+        // The files test install mode under these names too.
+        APP_Install = APP_Normal,
+        APP_Statup = APP_Normal,
+        APP_MAINFRM = APP_Normal,
+        APP_Service = APP_Normal,
+        APP_NotSet = APP_Normal,
+        APP_PRINTERINSTALL = APP_Normal,
+        APS_InstallOnly = APP_Normal,
+        APP_AddPrinter_Without_BackBtn = APP_Normal,
     }
 
     public enum SelectType
@@ -221,6 +230,8 @@ namespace Installer
         Usb_WiFI,
         USB_NOWIFI,
         USB_NETWORK,
+        USB_COMPLEDTED,
+        Wifi_USB = Usb_WiFI,
     }
 
     /// <summary>

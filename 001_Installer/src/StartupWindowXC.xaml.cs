@@ -6,7 +6,6 @@ using System.Windows.Media.Imaging;
 using System.IO;
 using System.Windows.Input;
 using System.Runtime.InteropServices;
-using Util;
 
 using Ini;
 namespace Installer {

@@ -64,10 +64,11 @@ namespace Installer.MultiLang
                     cultureName = item.cultureName;
                 }
             }
-            // An unlisted LCID falls back to zh-CN for both the dictionary and the culture.
+            // An unlisted LCID falls back to en-US (the dictionary shipped) for both the
+            // dictionary and the culture.
             if (string.Empty == cultureName)
             {
-                cultureName = "zh-CN";
+                cultureName = "en-US";
             }
             List<ResourceDictionary> dictionaryList = new List<ResourceDictionary>();
             // Snapshot copy so the lookup does not run over the collection that is modified below.

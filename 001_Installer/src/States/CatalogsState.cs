@@ -69,10 +69,8 @@ namespace Installer.States
                     }
                     else
                     {
-                        // The second GoToNextState call wins if it overwrites the current id, so
-                        // the USB install state may never run from here.
-                        GoToNextState(StateId.State_ProcessBar_Install_USB);
-                        GoToNextState(StateId.State_CheckInstallEnvironmentState);
+                        // As on the start screen, a Wi-Fi model gets the environment check first.
+                        GoToNextState(App.gSupportWifi ? StateId.State_CheckInstallEnvironmentState : StateId.State_ProcessBar_Install_USB);
                     }
 
                 }

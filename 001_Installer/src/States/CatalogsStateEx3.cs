@@ -42,10 +42,8 @@ namespace Installer.States {
                     if (Win32.CheckUSBConnectionUSB(true) == 0) {
                         GoToNextState(StateId.State_UsbNoConnection);
                     } else {
-                        // The second call overwrites the first, so only the environment-check
-                        // state takes effect.
-                        GoToNextState(StateId.State_ProcessBar_Install_USB);
-                        GoToNextState(StateId.State_CheckInstallEnvironmentState);
+                        // As on the start screen, a Wi-Fi model gets the environment check first.
+                        GoToNextState(App.gSupportWifi ? StateId.State_CheckInstallEnvironmentState : StateId.State_ProcessBar_Install_USB);
                     }
                 } else if (catalogSelector.CurrentChoice == CatalogOptions.Catelog_SSID) {
                     GoToNextState(StateId.State_Select_PrinterEx);

@@ -26,9 +26,9 @@ namespace Installer.States
                 isWinConfirm = win.ShowDialog();
                 if (null != isWinConfirm && true == isWinConfirm)
                 {
-                    // Result is read only after a confirmed close; YES goes on to the connecting
+                    // Result is read only after a confirmed close; OK goes on to the connecting
                     // step.
-                    if (ResultType.YES == win.Result)
+                    if (ResultType.OK == win.Result)
                     {
                         this.GoToNextState(StateId.State_ConnectingWifiSecond);
                     }

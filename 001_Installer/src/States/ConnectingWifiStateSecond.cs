@@ -29,7 +29,7 @@ namespace Installer.States
                 // both count as quitting.
                 if (null != isWinConfirm && true == isWinConfirm)
                 {
-                    if (WifiSurccess.WifiConnectingt_Yes == win.WifiConnecting)
+                    if (WifiSurccess.WifiConnecting_OK == win.WifiConnecting)
                     {
                         //如果成功，跳转到“Processbar_Install.WIFI”状态
                         this.GoToNextState(StateId.State_ProcessBar_Install_WiFi);

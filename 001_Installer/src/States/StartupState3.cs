@@ -56,7 +56,7 @@ namespace Installer.States
                 {
                     // Recommended install ends at the USB install whenever a link is found by
                     // either check.
-                    if (win.CurrentChoice == InstallOptions.Install_Recommend)
+                    if (win.CurrentChoice == InstallOptions.Install_Quick)
                     {
                         App.WriteMsg("");
                         App.WriteMsg("//-----------------------------StateId.Catalog_WiFi ------------------");

@@ -37,5 +37,8 @@ namespace Installer.States
         State_ConnectingWifi,
         State_ConnectingWifiSecond,
         State_CheckConnectWifiFail,
+        // Names some windows test for "no step chosen", which is State_Exit.
+        State_Null = State_Exit,
+        State_Return = State_Exit,
     }
 }

@@ -103,6 +103,7 @@ namespace Installer.States
 
 
             // States shared by every mode; each must be registered before Execute can reach it.
+#if WIFI_STATES // issue 5 (Wi-Fi, access point, network printers) brings these in
             AddState(StateId.State_Select_Printer, new SelectPrinterState(this, null));
             AddState(StateId.State_Select_Printer3, new SelectPrinterState3(this, null));
             AddState(StateId.State_Select_PrinterEx, new SelectPrinterStateEx(this, null));
@@ -111,6 +112,7 @@ namespace Installer.States
             AddState(StateId.State_Network_Setting, new NetworkSettingState(this, null));
             AddState(StateId.State_ProcessBar_CheckNetwork, new ProcessBarCheckNetworkState(this, null));
             AddState(StateId.State_ProcessBar_Install_WiFi, new ProcessBarInstallWiFiState(this, null));
+#endif
             AddState(StateId.State_ProcessBar_Install_Connected, new ProcessBarInstallConnectedState(this, null));
             AddState(StateId.State_ProcessBar_Install_Software, new ProcessBarInstallSoftwareState(this, null));
             AddState(StateId.State_ProcessBar_Cancel, new ProcessBarCancelState(this, null));
@@ -120,14 +122,18 @@ namespace Installer.States
             AddState(StateId.State_UsbNoConnection, new UsbNoConnectionState(this, null));
             AddState(StateId.State_UsbNoConnection_WiFi, new UsbNoConnectionQuickWiFi(this, null));
             AddState(StateId.State_UsbNoConnection_USB, new UsbNoConnectionInstallUSBState(this, null));
+#if WIFI_STATES // issue 5 (Wi-Fi, access point, network printers) brings these in
             AddState(StateId.State_CheckInstallEnvironmentState, new CheckInstallEnvironmentState(this, null));
             AddState(StateId.State_ConnectWifi, new ConnectWifiState(this, null));
+#endif
             AddState(StateId.State_ConnectWifiFail, new ConnectWifiFailState(this, null));
             AddState(StateId.State_ConnectWifiFailSecond, new ConnectWifiFailSecondState(this, null));
             AddState(StateId.State_ConnectPcFail, new ConnectPcFailState(this, null));
+#if WIFI_STATES // issue 5 (Wi-Fi, access point, network printers) brings these in
             AddState(StateId.State_ConnectingWifi, new ConnectingWifiState(this, null));
             AddState(StateId.State_ConnectingWifiSecond, new ConnectingWifiStateSecond(this, null));
             AddState(StateId.State_CheckConnectWifiFail, new CheckConnectWifiFailState(this, null));
+#endif
 
         }
 

@@ -31,31 +31,31 @@ namespace Installer.States
                     {
                         if (App.gSupportWifi)
                         {
-                            GoToNextState(StateManager.StateId.State_CheckInstallEnvironmentState);
+                            GoToNextState(StateId.State_CheckInstallEnvironmentState);
                         }
                         else
                         {
-                            GoToNextState(StateManager.StateId.State_ProcessBar_Install_USB);
+                            GoToNextState(StateId.State_ProcessBar_Install_USB);
                         }
                     }
                     else if (UsbType.USB_NETWORK == dlg.IsUsbTrue)
                     {
-                        GoToNextState(StateManager.StateId.State_ProcessBar_CheckNetwork);
+                        GoToNextState(StateId.State_ProcessBar_CheckNetwork);
                     }
                     else if (RunAppType.APP_Service == App.gRunApMode)
                     {
-                        GoToNextState(StateManager.StateId.State_Startup);
+                        GoToNextState(StateId.State_Startup);
                     }
                     else if (RunAppType.APP_AddPrinter == App.gRunApMode)
                     {
                         // The return value of this call is not used here.
                         Win32.IsSupportWin7();
-                        GoToNextState(StateManager.StateId.State_CatalogsEx3);
+                        GoToNextState(StateId.State_CatalogsEx3);
                     }                  
                 }
                 else
                 {
-                    GoToNextState(StateManager.StateId.State_Exit);
+                    GoToNextState(StateId.State_Exit);
                 }
             }
         }
