@@ -45,9 +45,10 @@ namespace Installer
         private DispatcherTimer m_timer = new DispatcherTimer();
         private ManualResetEvent exitEvent = new ManualResetEvent(false);
         private Mutex m_Mutex = new Mutex();
+        // The printer's network search over USB takes up to about a minute.
         private int nEvaluateMillsecond = 60000;
 
-        public ProcessBarWindowWifiCheck(string strTip_Line1, string strTip_Line2, int evaluateMillsecond_ = 60000)
+        public ProcessBarWindowWifiCheck()
         {
             InitializeComponent();
 
@@ -59,9 +60,8 @@ namespace Installer
             this.Width *= App.gScalingRate;
             this.Height *= App.gScalingRate;
 
-            txtBlock_Line_1.Text = strTip_Line1;
-            txtBlock_Line_2.Text = strTip_Line2;
-            nEvaluateMillsecond = evaluateMillsecond_;
+            txtBlock_Line_1.Text = App.gstrWait;
+            txtBlock_Line_2.Text = App.gstrCheckingEnviroment;
         }
 
         private void ProcessBarWindowWifiCheck_Loaded(object sender, RoutedEventArgs e)

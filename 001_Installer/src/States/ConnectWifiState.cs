@@ -26,7 +26,7 @@ namespace Installer.States
                 isWinConfirm = win.ShowDialog();
                 if (null != isWinConfirm && true == isWinConfirm)
                 {
-                    // Result is read only after a confirmed close; OK (Next) goes on to the connecting
+                    // Result is read only after a confirmed close; OK goes on to the connecting
                     // step.
                     if (ResultType.OK == win.Result)
                     {
