@@ -171,6 +171,13 @@ namespace Installer
         /// </summary>
         private InstallError InstallSetup()
         {
+            // As in ProcessBarWindowWifi3, add-printer mode adds a network printer (chosen and
+            // stored by the select-printer window) without the setup program.
+            if (CurrentInstallOption == ProcessBarOptions.Process_Install_Nets && (App.gRunApMode == RunAppType.APP_AddPrinter || App.gAddPrinterModel == true))
+            {
+                return Win32.AddPrinterByIP() ? InstallError.Error_Success : InstallError.Error_PathNotExist;
+            }
+
             if (File.Exists(Constant.SetupEXEPath) == false)
             {
                 return InstallError.Error_PathNotExist;
