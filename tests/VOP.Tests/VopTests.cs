@@ -1,0 +1,122 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace VOP.Tests
+{
+    // The home page's status banner and buttons: the device's status byte -> what the panel shows.
+    public class StatusTests
+    {
+        [Theory]
+        [InlineData(EnumStatus.Ready, StatusDisplayType.Ready)]
+        [InlineData(EnumStatus.TonerNearEnd, StatusDisplayType.Ready_Info_Show)]
+        [InlineData(EnumStatus.Restart, StatusDisplayType.Ready_Info)]
+        [InlineData(EnumStatus.PowerSaving, StatusDisplayType.Sleep)]
+        [InlineData(EnumStatus.WarmingUp, StatusDisplayType.Busy)]
+        [InlineData(EnumStatus.PrintCanceling, StatusDisplayType.Busy_Printing)]
+        [InlineData(EnumStatus.CopyScanNextPage, StatusDisplayType.Busy_Copying)]
+        [InlineData(EnumStatus.DuplexCopyMode, StatusDisplayType.Busy_Copying_Info)]
+        [InlineData(EnumStatus.ScannerBusy, StatusDisplayType.Busy_Scaning)]
+        [InlineData(EnumStatus.FWUpdate, StatusDisplayType.Busy_FWUpdate)]
+        [InlineData(EnumStatus.PowerOff, StatusDisplayType.Offline)]
+        [InlineData(EnumStatus.CoverOpen, StatusDisplayType.Warning)]
+        [InlineData(EnumStatus.OverHeat, StatusDisplayType.Warning)]
+        [InlineData(EnumStatus.MotorThermistorError, StatusDisplayType.Error)]
+        [InlineData((EnumStatus)0x30, StatusDisplayType.Error)]
+        public void Status_byte_picks_the_display_type(EnumStatus status, StatusDisplayType expected)
+        {
+            Assert.Equal(expected, common.GetStatusTypeForUI(status));
+        }
+
+        // Every page disables its action while IsOffline; the banner says "offline" for the same states.
+        [Fact]
+        public void Offline_states_are_the_ones_shown_offline()
+        {
+            for (int b = 0; b < 256; b++)
+            {
+                EnumStatus status = (EnumStatus)b;
+                Assert.True(common.IsOffline(status) == (common.GetStatusTypeForUI(status) == StatusDisplayType.Offline), status.ToString());
+            }
+        }
+
+        // The home page reads the driver name once per selected printer to tell print-only and Wi-Fi models.
+        [Theory]
+        [InlineData("Galvorio X1W MFP", false, true)]
+        [InlineData("Galvorio P1 Printer", true, false)]
+        [InlineData("Galvorio Wave2 MFP", false, false)]
+        public void Driver_name_gives_the_model_features(string drvName, bool printOnly, bool wifi)
+        {
+            Assert.Equal(printOnly, common.IsSFPPrinter(drvName));
+            Assert.Equal(wifi, common.IsSupportWifi(drvName));
+        }
+    }
+
+    // The low-toner prompts: six band slots per printer, kept between runs in one XML file.
+    public class TonerPromptTests : IDisposable
+    {
+        readonly string m_dir = Path.Combine(Path.GetTempPath(), "voptoner_" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose() { if (Directory.Exists(m_dir)) Directory.Delete(m_dir, true); }
+
+        [Fact]
+        public void Each_printer_keeps_its_own_slots()
+        {
+            string path = Path.Combine(m_dir, "sub", "ShowTonerChangeTimes.xml");
+            Assert.True(StatusXmlHelper.SetShowTonerChangeTimes("A", new[] { "1", "0", "0", "0", "0", "0" }, path));
+            Assert.True(StatusXmlHelper.SetShowTonerChangeTimes("B", new[] { "0", "0", "0", "0", "0", "1" }, path));
+            Assert.True(StatusXmlHelper.SetShowTonerChangeTimes("A", new[] { "1", "1", "0", "0", "0", "0" }, path));
+
+            string[] times;
+            Assert.True(StatusXmlHelper.GetShowTonerChangeTimes("A", out times, path));
+            Assert.Equal(new[] { "1", "1", "0", "0", "0", "0" }, times);
+            Assert.True(StatusXmlHelper.GetShowTonerChangeTimes("B", out times, path));
+            Assert.Equal(new[] { "0", "0", "0", "0", "0", "1" }, times);
+        }
+
+        // The band logic indexes slot 0..5 right after reading, so an unknown printer or a first run
+        // must still give six "0" slots.
+        [Fact]
+        public void Unknown_printer_or_missing_file_gives_six_unshown_slots()
+        {
+            string path = Path.Combine(m_dir, "ShowTonerChangeTimes.xml");
+            string[] times;
+            Assert.False(StatusXmlHelper.GetShowTonerChangeTimes("A", out times, path));
+            Assert.Equal(Enumerable.Repeat("0", 6), times);
+
+            StatusXmlHelper.SetShowTonerChangeTimes("B", new[] { "1", "1", "1", "1", "1", "1" }, path);
+            Assert.False(StatusXmlHelper.GetShowTonerChangeTimes("A", out times, path));
+            Assert.Equal(Enumerable.Repeat("0", 6), times);
+        }
+    }
+
+    public class ScanAndSettingsTests
+    {
+        // The scan area sent to the device, in 1/1000 inch.
+        [Theory]
+        [InlineData(EnumPaperSizeScan._A4, 8268, 11693)]
+        [InlineData(EnumPaperSizeScan._A5, 5827, 8268)]
+        [InlineData(EnumPaperSizeScan._B5, 7165, 10118)]
+        [InlineData(EnumPaperSizeScan._Letter, 8500, 11000)]
+        public void Scan_size_is_the_paper_in_thousandths_of_an_inch(EnumPaperSizeScan size, int width, int height)
+        {
+            int w = 0, h = 0;
+            common.GetPaperSize(size, ref w, ref h);
+            Assert.Equal(new[] { width, height }, new[] { w, h });
+        }
+
+        // MainWindow.GetSettingString reads key=value lines from VopSettings.ini beside VOP.exe; every key the
+        // panel's links ask for must be there with an address.
+        [Fact]
+        public void Settings_file_beside_the_panel_holds_every_link_key()
+        {
+            string[] lines = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VopSettings.ini"));
+            foreach (string key in new[] { "cn_vmall", "support_x1", "support_x1_detail", "support_bisheng_x1_detail", "support_b5",
+                "support_b5_detail", "support_content", "support_content_detail", "collectionListPrefix", "collectionListDetail", "userAgreementUrl", "privacyUrl",
+                "cloudPrintUserAgreementUrl", "cloudPrintPrivacyUrl" })
+            {
+                Assert.True(lines.Any(l => l.StartsWith(key + "=") && l.Length > key.Length + 1), key);
+            }
+        }
+    }
+}
