@@ -9,24 +9,24 @@ namespace VOP.Tests
     public class StatusTests
     {
         [Theory]
-        [InlineData(EnumStatus.Ready, StatusDisplayType.Ready)]
-        [InlineData(EnumStatus.TonerNearEnd, StatusDisplayType.Ready_Info_Show)]
-        [InlineData(EnumStatus.Restart, StatusDisplayType.Ready_Info)]
-        [InlineData(EnumStatus.PowerSaving, StatusDisplayType.Sleep)]
-        [InlineData(EnumStatus.WarmingUp, StatusDisplayType.Busy)]
-        [InlineData(EnumStatus.PrintCanceling, StatusDisplayType.Busy_Printing)]
-        [InlineData(EnumStatus.CopyScanNextPage, StatusDisplayType.Busy_Copying)]
-        [InlineData(EnumStatus.DuplexCopyMode, StatusDisplayType.Busy_Copying_Info)]
-        [InlineData(EnumStatus.ScannerBusy, StatusDisplayType.Busy_Scaning)]
-        [InlineData(EnumStatus.FWUpdate, StatusDisplayType.Busy_FWUpdate)]
-        [InlineData(EnumStatus.PowerOff, StatusDisplayType.Offline)]
-        [InlineData(EnumStatus.CoverOpen, StatusDisplayType.Warning)]
-        [InlineData(EnumStatus.OverHeat, StatusDisplayType.Warning)]
-        [InlineData(EnumStatus.MotorThermistorError, StatusDisplayType.Error)]
-        [InlineData((EnumStatus)0x30, StatusDisplayType.Error)]
-        public void Status_byte_picks_the_display_type(EnumStatus status, StatusDisplayType expected)
+        [InlineData((int)EnumStatus.Ready, (int)StatusDisplayType.Ready)]
+        [InlineData((int)EnumStatus.TonerNearEnd, (int)StatusDisplayType.Ready_Info_Show)]
+        [InlineData((int)EnumStatus.Restart, (int)StatusDisplayType.Ready_Info)]
+        [InlineData((int)EnumStatus.PowerSaving, (int)StatusDisplayType.Sleep)]
+        [InlineData((int)EnumStatus.WarmingUp, (int)StatusDisplayType.Busy)]
+        [InlineData((int)EnumStatus.PrintCanceling, (int)StatusDisplayType.Busy_Printing)]
+        [InlineData((int)EnumStatus.CopyScanNextPage, (int)StatusDisplayType.Busy_Copying)]
+        [InlineData((int)EnumStatus.DuplexCopyMode, (int)StatusDisplayType.Busy_Copying_Info)]
+        [InlineData((int)EnumStatus.ScannerBusy, (int)StatusDisplayType.Busy_Scaning)]
+        [InlineData((int)EnumStatus.FWUpdate, (int)StatusDisplayType.Busy_FWUpdate)]
+        [InlineData((int)EnumStatus.PowerOff, (int)StatusDisplayType.Offline)]
+        [InlineData((int)EnumStatus.CoverOpen, (int)StatusDisplayType.Warning)]
+        [InlineData((int)EnumStatus.OverHeat, (int)StatusDisplayType.Warning)]
+        [InlineData((int)EnumStatus.MotorThermistorError, (int)StatusDisplayType.Error)]
+        [InlineData(0x30, (int)StatusDisplayType.Error)]
+        public void Status_byte_picks_the_display_type(int status, int expected)
         {
-            Assert.Equal(expected, common.GetStatusTypeForUI(status));
+            Assert.Equal((StatusDisplayType)expected, common.GetStatusTypeForUI((EnumStatus)status));
         }
 
         // Every page disables its action while IsOffline; the banner says "offline" for the same states.
@@ -44,7 +44,7 @@ namespace VOP.Tests
         [Theory]
         [InlineData("Galvorio X1W MFP", false, true)]
         [InlineData("Galvorio P1 Printer", true, false)]
-        [InlineData("Galvorio Wave2 MFP", false, false)]
+        [InlineData("Galvorio NEW MFP", false, false)]
         public void Driver_name_gives_the_model_features(string drvName, bool printOnly, bool wifi)
         {
             Assert.Equal(printOnly, common.IsSFPPrinter(drvName));
@@ -94,14 +94,14 @@ namespace VOP.Tests
     {
         // The scan area sent to the device, in 1/1000 inch.
         [Theory]
-        [InlineData(EnumPaperSizeScan._A4, 8268, 11693)]
-        [InlineData(EnumPaperSizeScan._A5, 5827, 8268)]
-        [InlineData(EnumPaperSizeScan._B5, 7165, 10118)]
-        [InlineData(EnumPaperSizeScan._Letter, 8500, 11000)]
-        public void Scan_size_is_the_paper_in_thousandths_of_an_inch(EnumPaperSizeScan size, int width, int height)
+        [InlineData((int)EnumPaperSizeScan._A4, 8268, 11693)]
+        [InlineData((int)EnumPaperSizeScan._A5, 5827, 8268)]
+        [InlineData((int)EnumPaperSizeScan._B5, 7165, 10118)]
+        [InlineData((int)EnumPaperSizeScan._Letter, 8500, 11000)]
+        public void Scan_size_is_the_paper_in_thousandths_of_an_inch(int size, int width, int height)
         {
             int w = 0, h = 0;
-            common.GetPaperSize(size, ref w, ref h);
+            common.GetPaperSize((EnumPaperSizeScan)size, ref w, ref h);
             Assert.Equal(new[] { width, height }, new[] { w, h });
         }
 
