@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls;
 
 namespace Installer.Controls
 {
@@ -18,12 +19,13 @@ namespace Installer.Controls
             {
                 case MessageBoxExStyle.YesNo:
                 case MessageBoxExStyle.YesNo_NoIcon:
-                    MessageBoxEx_YesNo yesNo = new MessageBoxEx_YesNo(text, caption) { Owner = owner };
-                    yesNo.ShowDialog();
-                    result = yesNo.messageBoxExResult;
-                    break;
                 case MessageBoxExStyle.OKCancel:
                     MessageBoxEx_OKCancel okCancel = new MessageBoxEx_OKCancel(text, caption) { Owner = owner };
+                    if (style != MessageBoxExStyle.OKCancel)
+                    {
+                        okCancel.btn_Yes.SetResourceReference(ContentControl.ContentProperty, "ResStr_Yes");
+                        okCancel.btn_No.SetResourceReference(ContentControl.ContentProperty, "ResStr_No");
+                    }
                     okCancel.ShowDialog();
                     result = okCancel.messageBoxExResult;
                     break;
