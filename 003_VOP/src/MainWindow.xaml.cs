@@ -106,6 +106,8 @@ namespace VOP
 
             subPageView.Child = winFileSelectionPage;
             SourceInitialized += (s, e) => ((HwndSource)PresentationSource.FromVisual(this)).AddHook(WndProc);
+            // SizeToContent leaves Width/Height NaN; the pages centre their toasts on m_MainWin.Width.
+            Loaded += (s, e) => { Width = ActualWidth; Height = ActualHeight; };
         }
 
         private const int WM_DEVICECHANGE = 0x0219;
