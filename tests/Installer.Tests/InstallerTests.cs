@@ -37,7 +37,7 @@ namespace Installer.Tests
         [Fact]
         public void Searched_printer_goes_back_to_the_native_side_unchanged()
         {
-            string[] texts = { "Office printer", "Fax", "PS", "Drv", "FaxDrv", "PSDrv", "IP_10.0.0.5", "10.0.0.5", "Share", "ShareFax", "SharePS", "pw", "note" };
+            string[] texts = { "Office printer", "Fax", "PS", "Drv", "FaxDrv", "PSDrv", "IP_127.0.0.5", "127.0.0.5", "Share", "ShareFax", "SharePS", "pw", "note" };
             IntPtr[] strings = Array.ConvertAll(texts, Marshal.StringToHGlobalUni);
             _PrinterSettings_AUXILIARY aux = new _PrinterSettings_AUXILIARY
             {
@@ -56,7 +56,7 @@ namespace Installer.Tests
             {
                 Marshal.StructureToPtr(aux, native, false);
                 _PrinterSettings found = new _PrinterSettings((_PrinterSettings_AUXILIARY)Marshal.PtrToStructure(native, typeof(_PrinterSettings_AUXILIARY)));
-                Assert.Equal(new[] { "Office printer", "IP_10.0.0.5", "10.0.0.5", "Share" }, new[] { found.PrinterName, found.PortName, found.IPAddress, found.ShareName });
+                Assert.Equal(new[] { "Office printer", "IP_127.0.0.5", "127.0.0.5", "Share" }, new[] { found.PrinterName, found.PortName, found.IPAddress, found.ShareName });
                 Assert.True(found.IsSetSharePrinter);
 
                 _PrinterSettings_2 sent = new _PrinterSettings_2(found);
