@@ -14,29 +14,22 @@ namespace Installer.Controls
         /// </summary>
         public static MessageBoxExResult Show(MessageBoxExStyle style, Window owner, string text, string caption, object unused = null)
         {
-            MessageBoxExResult result = MessageBoxExResult.None;
+            MessageBoxEx_Yes box = new MessageBoxEx_Yes(text, caption) { Owner = owner };
             switch (style)
             {
                 case MessageBoxExStyle.YesNo:
                 case MessageBoxExStyle.YesNo_NoIcon:
-                case MessageBoxExStyle.OKCancel:
-                    MessageBoxEx_OKCancel okCancel = new MessageBoxEx_OKCancel(text, caption) { Owner = owner };
-                    if (style != MessageBoxExStyle.OKCancel)
-                    {
-                        okCancel.btn_Yes.SetResourceReference(ContentControl.ContentProperty, "ResStr_Yes");
-                        okCancel.btn_No.SetResourceReference(ContentControl.ContentProperty, "ResStr_No");
-                    }
-                    okCancel.ShowDialog();
-                    result = okCancel.messageBoxExResult;
+                    box.btn_Yes.SetResourceReference(ContentControl.ContentProperty, "ResStr_Yes");
+                    box.btn_No.SetResourceReference(ContentControl.ContentProperty, "ResStr_No");
+                    box.btn_No.Visibility = Visibility.Visible;
                     break;
-                default:
-                    // Simple and the other one-button styles.
-                    MessageBoxEx_Yes yes = new MessageBoxEx_Yes(text, caption) { Owner = owner };
-                    yes.ShowDialog();
-                    result = yes.messageBoxExResult;
+                case MessageBoxExStyle.OKCancel:
+                    box.btn_No.Visibility = Visibility.Visible;
                     break;
             }
-            return result;
+            // Simple and the other one-button styles keep the one OK button.
+            box.ShowDialog();
+            return box.messageBoxExResult;
         }
     }
 }
