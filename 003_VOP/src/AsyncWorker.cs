@@ -140,7 +140,7 @@ namespace VOP
                         return rec;
                     }
                 case DllMethodType.GetWiFiInfo:
-                    return GetWiFiInfo(printerName);
+                    return GetWiFiInfo(printerName, false);
                 case DllMethodType.SetWiFiInfo:
                     {
                         WiFiInfoRecord rec = (WiFiInfoRecord)record;
@@ -150,20 +150,20 @@ namespace VOP
                     }
                 case DllMethodType.GetWiFiInfoSecure:
                     {
-                        WiFiInfoRecord plain = GetWiFiInfo(printerName);
+                        WiFiInfoRecord info = GetWiFiInfo(printerName, true);
                         WiFiInfoRecordSecure rec = new WiFiInfoRecordSecure();
                         rec.PrinterName = printerName;
-                        rec.CmdResult = plain.CmdResult;
-                        rec.WifiEnable = plain.WifiEnable;
-                        rec.unicodeSsid = plain.SSID;
+                        rec.CmdResult = info.CmdResult;
+                        rec.WifiEnable = info.WifiEnable;
+                        rec.unicodeSsid = info.SSID;
                         rec.PWD = new SecureString();
-                        foreach (char c in plain.PWD)
+                        foreach (char c in info.PWD)
                         {
                             rec.PWD.AppendChar(c);
                         }
                         rec.PWD.MakeReadOnly();
-                        rec.Encryption = plain.Encryption;
-                        rec.WepKeyId = plain.WepKeyId;
+                        rec.Encryption = info.Encryption;
+                        rec.WepKeyId = info.WepKeyId;
                         return rec;
                     }
                 case DllMethodType.SetWiFiInfoSecure:
@@ -284,14 +284,15 @@ namespace VOP
             return rec;
         }
 
-        private WiFiInfoRecord GetWiFiInfo(string printerName)
+        private WiFiInfoRecord GetWiFiInfo(string printerName, bool secure)
         {
             byte wifiEnable = 0;
             byte encryption = 0;
             byte wepKeyId = 0;
             StringBuilder ssid = new StringBuilder(64);
             StringBuilder pwd = new StringBuilder(128);
-            int result = dll.GetWiFiInfo(printerName, ref wifiEnable, ssid, pwd, ref encryption, ref wepKeyId);
+            int result = secure ? dll.GetWiFiInfoSecure(printerName, ref wifiEnable, ssid, pwd, ref encryption, ref wepKeyId)
+                : dll.GetWiFiInfo(printerName, ref wifiEnable, ssid, pwd, ref encryption, ref wepKeyId);
 
             WiFiInfoRecord rec = new WiFiInfoRecord(printerName, wifiEnable, 0, ssid.ToString(), pwd.ToString(), (EnumEncryptType)encryption, wepKeyId);
             rec.CmdResult = (byte)result;

@@ -146,8 +146,13 @@ namespace VOP
         public static extern int SetWiFiInfo(string printerName, byte wifiEnable, byte wifiChangeFlag, string ssid, string pwd,
             byte encryption, byte wepKeyId, int ssidIndex);
 
-        /// <summary>SetWiFiInfo with the key in unmanaged memory (from a SecureString).</summary>
-        [DllImport(DeviceDll, CharSet = CharSet.Unicode, EntryPoint = "SetWiFiInfo")]
+        /// <summary>GetWiFiInfo with the key in the secure calls' form.</summary>
+        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
+        public static extern int GetWiFiInfoSecure(string printerName, ref byte wifiEnable, StringBuilder ssid, StringBuilder pwd,
+            ref byte encryption, ref byte wepKeyId);
+
+        /// <summary>SetWiFiInfo with the key, in the secure calls' form, in unmanaged memory (from a SecureString).</summary>
+        [DllImport(DeviceDll, CharSet = CharSet.Unicode)]
         public static extern int SetWiFiInfoSecure(string printerName, byte wifiEnable, byte wifiChangeFlag, string ssid, IntPtr pwd,
             byte encryption, byte wepKeyId, int ssidIndex);
 
