@@ -7,8 +7,7 @@ namespace Installer
 {
     /// <summary>
     /// Tells why the connection failed; the state goes on to nextStateId: Retry goes back to the
-    /// Wi-Fi settings (or, when the PC failed, to its check of the printer), the USB button to the
-    /// USB install, Exit ends the wizard.
+    /// Wi-Fi settings (or, when the PC failed, to its check of the printer), Exit ends the wizard.
     /// </summary>
     public partial class ConnectFailWindow : Window
     {
@@ -49,12 +48,6 @@ namespace Installer
         private void BtnRetry_Click(object sender, RoutedEventArgs e)
         {
             nextStateId = (ConnectFailedType.ConnectFailed_PC == m_failedType) ? StateId.State_Select_PrinterBySSIDEx : StateId.State_ConnectWifi;
-            DialogResult = true;
-        }
-
-        private void BtnUsb_Click(object sender, RoutedEventArgs e)
-        {
-            nextStateId = StateId.State_ProcessBar_Install_USB;
             DialogResult = true;
         }
 
