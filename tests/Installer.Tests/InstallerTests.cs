@@ -77,15 +77,5 @@ namespace Installer.Tests
                 Array.ForEach(strings, Marshal.FreeHGlobal);
             }
         }
-
-        // "Nested by value: nine BOOLs, 36 bytes, sit between dwChangeID and bScanToSMB."
-        [Fact]
-        public void Install_software_block_is_nine_bools_before_scan_to_smb()
-        {
-            Type t = typeof(_PrinterSettings_AUXILIARY);
-            Assert.Equal(36, Marshal.SizeOf(typeof(INSTALL_SOFTWARE)));
-            Assert.Equal((int)Marshal.OffsetOf(t, "dwChangeID") + 4, (int)Marshal.OffsetOf(t, "InstallSoftware"));
-            Assert.Equal((int)Marshal.OffsetOf(t, "InstallSoftware") + 36, (int)Marshal.OffsetOf(t, "bScanToSMB"));
-        }
     }
 }

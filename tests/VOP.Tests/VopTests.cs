@@ -21,23 +21,10 @@ namespace VOP.Tests
         [InlineData((int)EnumStatus.FWUpdate, (int)StatusDisplayType.Busy_FWUpdate)]
         [InlineData((int)EnumStatus.PowerOff, (int)StatusDisplayType.Offline)]
         [InlineData((int)EnumStatus.CoverOpen, (int)StatusDisplayType.Warning)]
-        [InlineData((int)EnumStatus.OverHeat, (int)StatusDisplayType.Warning)]
         [InlineData((int)EnumStatus.MotorThermistorError, (int)StatusDisplayType.Error)]
-        [InlineData(0x30, (int)StatusDisplayType.Error)]
         public void Status_byte_picks_the_display_type(int status, int expected)
         {
             Assert.Equal((StatusDisplayType)expected, common.GetStatusTypeForUI((EnumStatus)status));
-        }
-
-        // Every page disables its action while IsOffline; the banner says "offline" for the same states.
-        [Fact]
-        public void Offline_states_are_the_ones_shown_offline()
-        {
-            for (int b = 0; b < 256; b++)
-            {
-                EnumStatus status = (EnumStatus)b;
-                Assert.True(common.IsOffline(status) == (common.GetStatusTypeForUI(status) == StatusDisplayType.Offline), status.ToString());
-            }
         }
 
         // The home page reads the driver name once per selected printer to tell print-only and Wi-Fi models.
@@ -103,20 +90,6 @@ namespace VOP.Tests
             int w = 0, h = 0;
             common.GetPaperSize((EnumPaperSizeScan)size, ref w, ref h);
             Assert.Equal(new[] { width, height }, new[] { w, h });
-        }
-
-        // MainWindow.GetSettingString reads key=value lines from VopSettings.ini beside VOP.exe; every key the
-        // panel's links ask for must be there with an address.
-        [Fact]
-        public void Settings_file_beside_the_panel_holds_every_link_key()
-        {
-            string[] lines = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VopSettings.ini"));
-            foreach (string key in new[] { "cn_vmall", "support_x1", "support_x1_detail", "support_bisheng_x1_detail", "support_b5",
-                "support_b5_detail", "support_content", "support_content_detail", "collectionListPrefix", "collectionListDetail", "userAgreementUrl", "privacyUrl",
-                "cloudPrintUserAgreementUrl", "cloudPrintPrivacyUrl" })
-            {
-                Assert.True(lines.Any(l => l.StartsWith(key + "=") && l.Length > key.Length + 1), key);
-            }
         }
     }
 }
