@@ -235,6 +235,10 @@ namespace VOP
 
         public static StatusDisplayType GetStatusTypeForUI(EnumStatus status)
         {
+            if (IsOffline(status))
+            {
+                return StatusDisplayType.Offline;
+            }
             switch (status)
             {
                 case EnumStatus.Ready:
@@ -268,10 +272,6 @@ namespace VOP
                     return StatusDisplayType.Busy_Scaning;
                 case EnumStatus.FWUpdate:
                     return StatusDisplayType.Busy_FWUpdate;
-                case EnumStatus.Offline:
-                case EnumStatus.PowerOff:
-                case EnumStatus.Unknown:
-                    return StatusDisplayType.Offline;
             }
 
             // Paper, cover, toner and drum states the user can clear are warnings; hardware
