@@ -94,9 +94,9 @@ namespace VopHelper
 					int newBlue = buffer[position + 2] + brightness;
 
 					//check overflow
-					if (newRed < 0) newRed = 1; if (newRed > 255) newRed = 255;
-					if (newGreen < 0) newGreen = 1; if (newGreen > 255) newGreen = 255;
-					if (newBlue < 0) newBlue = 1; if (newBlue > 255) newBlue = 255;;
+					if (newRed < 0) newRed = 0; if (newRed > 255) newRed = 255;
+					if (newGreen < 0) newGreen = 0; if (newGreen > 255) newGreen = 255;
+					if (newBlue < 0) newBlue = 0; if (newBlue > 255) newBlue = 255;;
 
 					//apply sRGB
 					buffer[position] = (byte)newRed;
@@ -241,9 +241,8 @@ namespace VopHelper
 					string parent = di.Parent.FullName;
 					pathDst = parent + @"\" + nameTemplate + idt + ".jpg";
 				}
-				// Negative multiples of 90 give negative remainders, e.g. -90 % 360 = -90, which
-				// matches no case and leaves the image unrotated.
-				switch (val % 360)
+				// Negative multiples of 90 are brought into 0..359 first, so -90 turns as 270.
+				switch ((val % 360 + 360) % 360)
 				{
 					case 90:
 						img.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
