@@ -71,11 +71,14 @@ namespace VOP
         {
             if (Owner != null)
             {
-                Owner.LocationChanged += (sender2, args) =>
+                Window owner = Owner;
+                EventHandler onOwnerMoved = (sender2, args) =>
                 {
-                    Top = Owner.Top + 57;
-                    Left = Owner.Left + 45;
+                    Top = owner.Top + 57;
+                    Left = owner.Left + 45;
                 };
+                owner.LocationChanged += onOwnerMoved;
+                Closed += (sender3, args3) => owner.LocationChanged -= onOwnerMoved;
             }
 
             try  //media link에서 URL 링크타입으로 인해 익셉션 처리 추가
@@ -94,6 +97,7 @@ namespace VOP
             }
             catch (Exception)
             {
+                SetLayoutVisible(LayoutType.ERROR);
             }
         }
 
@@ -183,7 +187,14 @@ namespace VOP
             {
                 if (loading == false)
                 {
-                    wbAbout.Navigate(targetUri);
+                    try
+                    {
+                        wbAbout.Navigate(targetUri);
+                    }
+                    catch (Exception)
+                    {
+                        SetLayoutVisible(LayoutType.ERROR);
+                    }
                 }
             }
         }
