@@ -447,6 +447,7 @@ namespace VOP
                         if (string.IsNullOrEmpty(szUrl))
                         {
                             this.Close();
+                            return;
                         }
                         wi.targetUri = new Uri(szUrl);
                     }
