@@ -149,7 +149,7 @@ namespace VOP
         public string m_wifiLevel
         {
             get { return _wifiLevel; }
-            set { this.wifiLevelText.Text = value; }
+            set { _wifiLevel = value; this.wifiLevelText.Text = value; }
         }
 
         #endregion
@@ -590,8 +590,13 @@ namespace VOP
                     }
                     else
                     {
+                        List<PrinterListItem> items;
+                        lock (printersLock)
+                        {
+                            items = new List<PrinterListItem>(printerItems);
+                        }
                         this.cboPrinters.Items.Clear();
-                        foreach (var printer in printerItems)
+                        foreach (var printer in items)
                         {
                             ComboBoxItem item = new ComboBoxItem();
 
@@ -622,12 +627,12 @@ namespace VOP
                         if (this.cboPrinters.Items.Count > 0)
                         {
                             //Displayed in the order of online printer -> offline printer
-                            var printer = printerItems.FirstOrDefault(p => p.m_online);
+                            var printer = items.FirstOrDefault(p => p.m_online);
                             // Combo box indexes equal printerItems indexes because items were
                             // added in that order. With no online printer, FirstOrDefault gives
                             // null, IndexOf returns -1, and the previous index is reused. Setting
                             // SelectedIndex raises SelectionChanged, which sets m_selectedPrinter.
-                            var removeIndex = printerItems.IndexOf(printer);
+                            var removeIndex = items.IndexOf(printer);
                             if(removeIndex == -1)
                             {
                                 this.cboPrinters.SelectedIndex = this.lastSelectedIndex;
