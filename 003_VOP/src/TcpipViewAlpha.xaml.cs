@@ -2310,7 +2310,7 @@ namespace VOP
         /// <summary>
         /// The SSID must be 1 to 32 characters for every type. No security (0) checks nothing else.
         /// WEP (1) needs 10 or 26 hexadecimal digits, or 5 or 13 characters of any kind. Types 3, 4
-        /// and 5 need 8 to 63 characters each with a code of 128 or below, or exactly 64
+        /// and 5 need 8 to 63 printable ASCII characters (0x20 to 0x7E), or exactly 64
         /// hexadecimal digits. Any other encryption value fails. For example, WEP "0123456789"
         /// passes, WEP "01234567" fails on length and type 3 "passw0rd" passes.
         /// </summary>
@@ -2339,7 +2339,7 @@ namespace VOP
                     case 26://condition for 26 or 10 bytes
                         foreach (char c in pwd)
                         {
-                            if (!char.IsDigit(c) && !(('A' <= c) && (c <= 'F')) && !(('a' <= c) && (c <= 'f')))//if pwd include illegal ch,pwd is invaild
+                            if (!(('0' <= c) && (c <= '9')) && !(('A' <= c) && (c <= 'F')) && !(('a' <= c) && (c <= 'f')))//if pwd include illegal ch,pwd is invaild
                             {
                                 bVaild = false;
                                 break;
@@ -2368,7 +2368,7 @@ namespace VOP
                             {
                                 foreach (char c in pwd)
                                 {
-                                    if (c <= 128)//0-128 char vaild,if exceed this boundary,pwd is invaild
+                                    if ((0x20 <= c) && (c <= 0x7E))//printable ASCII vaild,if exceed this boundary,pwd is invaild
                                     {
                                         bVaild = true;
                                     }
@@ -2383,7 +2383,7 @@ namespace VOP
                             {
                                 foreach (char c in pwd)
                                 {
-                                    if (!char.IsDigit(c) && !(('A' <= c) && (c <= 'F')) && !(('a' <= c) && (c <= 'f')))//if pwd include illegal ch,pwd is invaild
+                                    if (!(('0' <= c) && (c <= '9')) && !(('A' <= c) && (c <= 'F')) && !(('a' <= c) && (c <= 'f')))//if pwd include illegal ch,pwd is invaild
                                     {
                                         bVaild = false;
                                         break;
@@ -2460,7 +2460,7 @@ namespace VOP
                             {
                                 foreach (char c in _pwd)
                                 {
-                                    if (c <= 128)//0-128 char vaild,if exceed this boundary,pwd is invaild
+                                    if ((0x21 <= c) && (c <= 0x7F))//key is shifted by one: printable ASCII is 0x21..0x7F
                                     {
                                         bVaild = true;
                                     }

@@ -158,9 +158,7 @@ namespace VOP
                     case 26:
                         foreach (char c in pwd)
                         {
-                            // char.IsDigit also accepts non-ASCII Unicode digits, so such
-                            // characters pass this hex test.
-                            if (!char.IsDigit(c))
+                            if (!((c >= '0') && (c <= '9')))
                             {
                                 if ((c >= 'A') && (c <= 'F'))
                                 {
@@ -207,8 +205,8 @@ namespace VOP
                 {
                     foreach (char c in pwd)
                     {
-                        // Characters up to and including 0x80 pass. Only higher code points fail.
-                        if (c > 0x80)
+                        // Only printable ASCII, 0x20 to 0x7E, passes.
+                        if ((c < 0x20) || (c > 0x7E))
                         {
                             bOk = false;
                             break;
@@ -219,7 +217,7 @@ namespace VOP
                 {
                     foreach (char c in pwd)
                     {
-                        if (!char.IsDigit(c))
+                        if (!((c >= '0') && (c <= '9')))
                         {
                             if ((c >= 'A') && (c <= 'F'))
                             {
