@@ -208,6 +208,7 @@ namespace VOP
             {                
                 //使用定时器更新Open ID               
                 timerToken.Interval = new TimeSpan(0, 1, 0);
+                timerToken.Tick -= UpdateOpenId;
                 timerToken.Tick += UpdateOpenId;
                 timerToken.Start();
             }
@@ -500,6 +501,7 @@ namespace VOP
             // The flag is kept per account as a DWORD named by the openId under the current user's
             // hive. GetOpenFlag reads it back as the string "1" or "0".
             retkey.SetValue(openId, isOpen ? 1 : 0);
+            retkey.Close();
             return true;
         }
 
@@ -515,6 +517,7 @@ namespace VOP
             // If the value is missing for this account, the flag reads as off and false is
             // returned.
             object objValue = retkey.GetValue(openId);
+            retkey.Close();
             string strValue = "";
             if (objValue != null)
             {
