@@ -576,7 +576,7 @@ namespace VOP
                 spinnerScaling.IsEnabled = false;
             }
             else
-                spinnerScaling.IsEnabled = true;
+                spinnerScaling.IsEnabled = !m_isIDCardCopy && EnumDuplexCopyType.Off == m_duplexCopy;
 
             InitFontSize();
             CalculateScaling();
