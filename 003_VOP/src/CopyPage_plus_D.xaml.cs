@@ -310,7 +310,7 @@ namespace VOP
             if (m_isAbcPlusModel)
                 m_dpi = EnumCopyResln._300x300;
             else
-                m_dpi = EnumCopyResln._600x600;
+                m_dpi = EnumCopyResln._300x300;
 
             bool bMetric = dll.IsMetricCountry();
             if (m_outputSize != EnumPaperSizeOutput._A5)

@@ -480,12 +480,11 @@ namespace VOP
 			}
 			m_nin1 = EnumNin1._1up;
 			m_IDCardMode = EnumIDCardModeType.A4_Center;
-            // On m_isAbcPlusModel the default is 300x300 either way. On other models an ID card
-            // copy defaults to 600x600.
+            // The default is 300x300 on every model; an ID card copy allows only 300x300.
             if( m_isAbcPlusModel )
             m_dpi = m_isIDCardCopy==true?EnumCopyResln._300x300:EnumCopyResln._300x300;
             else
-            m_dpi = m_isIDCardCopy==true?EnumCopyResln._600x600:EnumCopyResln._300x300;
+            m_dpi = m_isIDCardCopy==true?EnumCopyResln._300x300:EnumCopyResln._300x300;
 			m_mediaType = EnumMediaType.Plain;
 			// While m_preNin1 is 2-up, CalculateScaling does nothing, so refilling the size boxes
 			// below does not recompute the slider. InitNin1 then selects 1-in-1, which raises
