@@ -111,8 +111,8 @@ namespace VOP
 		}
         private void dispatcherTimerUnchanged_Tick(object sender, EventArgs e)
         {
-            // Fires once, 60 seconds after the polling thread starts it, unless a rising progress
-            // value stops it first.
+            // Fires once, 60 seconds after the update or the polling thread starts it, unless a
+            // rising progress value stops it first.
             dispatcherTimerUnchanged.Stop();
             UpdateUI(FWUIMode.Update_Failed_Timeout);
         }
@@ -565,6 +565,8 @@ namespace VOP
             }
             // Reset so that the first progress report above 0 counts as an advance.
             progressValueOld = 0;
+            // Armed now as well, so an update that never reports progress above 0 also times out.
+            dispatcherTimerUnchanged.Start();
             thread = new Thread(() =>
             {
                 // Polls every 500 ms. The loop ends once isUpdateThreadRun is cleared at 100%,
