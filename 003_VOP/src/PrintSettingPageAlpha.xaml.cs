@@ -100,6 +100,9 @@ namespace VOP
                 return;
             m_isLoaded = true;
             GetDataFromPrinterInfo();
+            // The list resets below write 0 and then -1 to m_paperSize through the selection
+            // handler, so the driver's saved size is kept here for InitCboPaperSize.
+            m_prePaperSize = m_paperSize;
             GetPaperNamesFromDriver();
             GetPaperSizesFromDriver();
             InitCboMediaType();
@@ -428,11 +431,11 @@ namespace VOP
             // The stored index only makes sense because the items above are added in a fixed
             // order: A4 is 0 and Letter is 1. The duplex rules depend on that order, since they
             // treat any index above 1 as a size that cannot be printed two-sided.
-            cboPaperSize.SelectedIndex = m_paperSize;
+            cboPaperSize.SelectedIndex = m_prePaperSize;
             // A stored size outside the eight entries, including -1 saved while the list was
             // empty, falls back to A4 (index 0) in metric regions and to Letter (index 1)
             // elsewhere.
-            if (m_paperSize < 0 || m_paperSize > 7)
+            if (m_prePaperSize < 0 || m_prePaperSize > 7)
             {
                 //if country = USA, select letter first.
                 if (metricCountry)
