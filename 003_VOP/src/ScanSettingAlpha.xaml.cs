@@ -128,15 +128,14 @@ namespace VOP
             ComboBoxItem item = null;
             item = new ComboBoxItem();
             item.Content = (string)FindResource("ResStr_Fine_600_600");
-            // Each item's label and its DataContext value are separate. The scan uses the value,
-            // whatever the label says.
-            item.DataContext = EnumScanResln._1200x1200;
+            // The scan uses the DataContext value, so it must match the dpi the label states.
+            item.DataContext = EnumScanResln._600x600;
             item.Style = FindResource("customComboBoxItem") as Style;
             cboScanResln.Items.Add(item);
 
             item = new ComboBoxItem();
             item.Content = (string)FindResource("ResStr_Normal_600_300");
-            item.DataContext = EnumScanResln._600x600;
+            item.DataContext = EnumScanResln._300x300;
             item.Style = FindResource("customComboBoxItem") as Style;
             cboScanResln.Items.Add(item);
 
