@@ -104,12 +104,6 @@ namespace VOP
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            // With empty toner no copy is sent. The user only gets the toner dialogs.
-            if (m_toner == 0)
-            {
-                ShowTonerReplaceWin();
-                return;
-            }
             m_scaling = (ushort)settingPage.spinnerScaling.Value;
             m_scanMode = settingPage.m_scanMode;
             m_docSize = settingPage.m_docSize;
@@ -121,6 +115,13 @@ namespace VOP
             m_duplexCopy = settingPage.m_duplexCopy;
             m_density = (byte)settingPage.sliderDensity.Value;
             Copies = settingPage.Copies;
+            // The settings are stored back first, so they survive a return to the page. With empty
+            // toner no copy is sent. The user only gets the toner dialogs.
+            if (m_toner == 0)
+            {
+                ShowTonerReplaceWin();
+                return;
+            }
             
 
             //1.检查驱动是否安装
