@@ -2120,13 +2120,17 @@ namespace VOP
                     }
 
                 }
-
-                stream.Close();
-                client.Close();
             }
             catch (Exception e)
             {
                 Trace.WriteLine(String.Format("TCPClient ERROR {0}", e.Message));
+            }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
+                if (client != null)
+                    client.Close();
             }
         }
         #endregion
