@@ -500,6 +500,7 @@ namespace VOP
             // The flag is kept per account as a DWORD named by the openId under the current user's
             // hive. GetOpenFlag reads it back as the string "1" or "0".
             retkey.SetValue(openId, isOpen ? 1 : 0);
+            retkey.Close();
             return true;
         }
 
@@ -515,6 +516,7 @@ namespace VOP
             // If the value is missing for this account, the flag reads as off and false is
             // returned.
             object objValue = retkey.GetValue(openId);
+            retkey.Close();
             string strValue = "";
             if (objValue != null)
             {
