@@ -101,8 +101,11 @@ namespace VOP
             m_isLoaded = true;
             GetDataFromPrinterInfo();
             // The list resets below write 0 and then -1 to m_paperSize through the selection
-            // handler, so the driver's saved size is kept here for InitCboPaperSize.
+            // handler, so the driver's saved size is kept here for InitCboPaperSize. Selecting the
+            // first media type and layout rewrites m_mediaType and m_nupNum the same way, so the
+            // saved ones are put back before InitSettings selects them.
             m_prePaperSize = m_paperSize;
+            sbyte mediaType = m_mediaType, nupNum = m_nupNum;
             GetPaperNamesFromDriver();
             GetPaperSizesFromDriver();
             InitCboMediaType();
@@ -111,6 +114,8 @@ namespace VOP
             InitCboPrintQuality();
             InitcboOrientation();
             InitCboPaperSize();
+            m_mediaType = mediaType;
+            m_nupNum = nupNum;
             InitSettings();
         }
 
