@@ -40,9 +40,10 @@ namespace Installer.States
             {
                 curversion = rk.GetValue("version", "").ToString();
 
-                // CompareTo is an ordinal-culture string compare, not a numeric one, so "10.0"
-                // sorts before "9.0".
-                if (strVersion.CompareTo(curversion) < 0)
+                // The versions are compared part by part as numbers, so "10.0" is above "9.0". A
+                // version that does not parse leaves the flag unchanged.
+                Version verPackaged, verRegistered;
+                if (Version.TryParse(strVersion, out verPackaged) && Version.TryParse(curversion, out verRegistered) && verPackaged < verRegistered)
                 {
                     App.gbIsInstallOld = true;
                 }

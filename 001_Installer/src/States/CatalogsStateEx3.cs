@@ -24,9 +24,11 @@ namespace Installer.States {
             if (regKey != null) {
                 oVersion = regKey.GetValue("version", "");
                 string val = oVersion.ToString();
-                // This is an ordinal string compare, not a numeric one, so "10.0" sorts below
-                // "9.0". A missing registry value is "", which never marks the setup as older.
-                if (szVersion.CompareTo(val) < 0) {
+                // The versions are compared part by part as numbers, so "10.0" is above "9.0". A
+                // missing registry value is "", which does not parse and never marks the setup as
+                // older.
+                Version verSetup, verInstalled;
+                if (Version.TryParse(szVersion, out verSetup) && Version.TryParse(val, out verInstalled) && verSetup < verInstalled) {
                     App.gbIsInstallOld = true;
                 }
                 regKey.Close();

@@ -37,9 +37,10 @@ namespace Installer.States
             {
                 curversion = rk.GetValue("version", "").ToString();
 
-                // Ordinal string order sets the flag when the registered version sorts after the
-                // packaged one.
-                if (strVersion.CompareTo(curversion) < 0)
+                // The flag is set when the registered version is numerically above the packaged
+                // one, part by part; a version that does not parse leaves it unchanged.
+                Version verPackaged, verRegistered;
+                if (Version.TryParse(strVersion, out verPackaged) && Version.TryParse(curversion, out verRegistered) && verPackaged < verRegistered)
                 {
                     App.gbIsInstallOld = true;
                 }

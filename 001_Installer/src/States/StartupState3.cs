@@ -29,15 +29,16 @@ namespace Installer.States
             //读取
             string strVersion = ini.IniReadValue("Startup", "ProductVersion");
 
-            // A missing key leaves gbIsInstallOld unchanged; the check is an ordinal string
-            // comparison.
+            // A missing key leaves gbIsInstallOld unchanged; the versions are compared as numbers,
+            // part by part.
             RegistryKey rk = Registry.LocalMachine.OpenSubKey(Constant.REGKEY, false);
 
             if (rk != null)
             {
                 curversion = rk.GetValue("version", "").ToString();
 
-                if (strVersion.CompareTo(curversion) < 0)
+                Version verPackaged, verRegistered;
+                if (Version.TryParse(strVersion, out verPackaged) && Version.TryParse(curversion, out verRegistered) && verPackaged < verRegistered)
                 {
                     App.gbIsInstallOld = true;
                 }
