@@ -351,9 +351,12 @@ namespace Installer
         {
             string strTitleInstallerEx =(string)this.FindResource("ResStr_PrinterInstallationEx");
             //Wifi Printer was  Installed, and it 's driver was different from installer driver.
-            Installer.Controls.MessageBoxEx_Yes custommessagebox = new Installer.Controls.MessageBoxEx_Yes((string)this.TryFindResource("ResStr_A_newer_version_of_this_printer_driver_is_already_installed"), strTitleInstallerEx);
-            custommessagebox.ShowDialog();
-            CurrentChoice = InstallOptions.Install_higher_Version;
+            if (App.gbIsInstallOld)
+            {
+                Installer.Controls.MessageBoxEx_Yes custommessagebox = new Installer.Controls.MessageBoxEx_Yes((string)this.TryFindResource("ResStr_A_newer_version_of_this_printer_driver_is_already_installed"), strTitleInstallerEx);
+                custommessagebox.ShowDialog();
+                CurrentChoice = InstallOptions.Install_higher_Version;
+            }
             #region @Check Disk's Free Size to decide Whether to show disk full Warnning Dialog or not
             string str;
             string path = Path.GetTempPath();
