@@ -1189,6 +1189,7 @@ namespace Installer
                 String ssid = "";
                 if (App.gIsExistAP)
                 {
+                    RefreshBtn.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.SystemIdle, (System.Action<Boolean>)(UpdateRefresh), false);
                     return;
                 }
                 // The loop stops once the first entry has a non-empty SSID, after ret attempts, or
@@ -1252,15 +1253,12 @@ namespace Installer
                     App.WifiIntPtr = new IntPtr[cnt];
                     App.WifiDeviceInfo = new DeviceInfo[cnt];
 
-                    // The pointer taken inside the fixed block is stored in App.WifiIntPtr and
-                    // used after the block ends. The list is rebuilt with exactly cnt entries, 10
-                    // here, whatever the device reports.
+                    // App.WifiIntPtr gets native buffers, as in GetWifiAp, which the GC does not
+                    // move. The list is rebuilt with exactly cnt entries, 10 here, whatever the
+                    // device reports.
                     for (int i = 0; i < cnt; i++)
                     {
-                        fixed (byte* pu = new byte[(uint)Marshal.SizeOf(typeof(DEV_ACCESS_POINT_ENTRY_INFO))])
-                        {
-                            App.WifiIntPtr[i] = new IntPtr(pu);
-                        }
+                        App.WifiIntPtr[i] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(DEV_ACCESS_POINT_ENTRY_INFO)));
                         App.WifiDeviceInfo[i] = new DeviceInfo();
                     }
 
@@ -1598,7 +1596,8 @@ namespace Installer
             {
                 SSidBox.Items.Clear();
             }
-            // Entries with an empty SSID get no combo item.
+            // Entries with an empty SSID get a hidden combo item, so item indices stay those of
+            // App.WifiDeviceInfo.
             if (App.WifiDeviceInfo != null)
             {
                 for (int i = 0; i < App.WifiDeviceInfo.Length; i++)
@@ -1608,9 +1607,12 @@ namespace Installer
                     {
                         comboBoxItem.Content = App.WifiDeviceInfo[i].SSID.Trim();
                         comboBoxItem.Width = SSidBox.Width;
-
-                        SSidBox.Items.Add(comboBoxItem);
                     }
+                    else
+                    {
+                        comboBoxItem.Visibility = Visibility.Collapsed;
+                    }
+                    SSidBox.Items.Add(comboBoxItem);
                 }
                 SetHeightForSsidDropPanel();
             }
@@ -1839,9 +1841,9 @@ namespace Installer
 
             foreach (char ch in strText)
             {
-                // Characters up to and including U+0080 pass, and anything from U+0081 up fails.
-                // An empty string returns true.
-                if (ch > 128)
+                // Characters up to U+007F pass, and anything from U+0080 up fails. An empty
+                // string returns true.
+                if (ch > 127)
                 {
                     isLetter = false;
                     break;
