@@ -134,6 +134,7 @@ namespace Installer
                 if (bNormalExit == true)
                 {
                     progressBar3.Value = 100;
+                    m_timer.Stop();
                     DialogResult = bDialogResult;
                     this.Close();
                 }
@@ -207,6 +208,7 @@ namespace Installer
             }
 
             m_Process.WaitForExit();
+            m_Process.Dispose();
             return InstallError.Error_Success;
         }
 

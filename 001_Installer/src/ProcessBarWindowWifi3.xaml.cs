@@ -160,6 +160,7 @@ namespace Installer
                 if (bNormalExit == true)
                 {
                     progressBar3.Value = 100;
+                    m_timer.Stop();
                     DialogResult = bDialogResult;                
 
                     this.Close();
@@ -194,6 +195,7 @@ namespace Installer
             }
             catch (Exception)
             {
+                bDialogResult = false;
                 return;
             }
         }
@@ -262,6 +264,7 @@ namespace Installer
 
                 // Blocks the worker thread until setup exits; the bar waits at 99 meanwhile.
                 m_Process.WaitForExit();
+                m_Process.Dispose();
 
             }
             return InstallError.Error_Success;

@@ -213,6 +213,7 @@ namespace Installer
                 if (bNormalExit == true)
                 {
                     progressBar3.Value = 100;
+                    m_timer.Stop();
                     DialogResult = true;
                 }
                 m_Mutex.ReleaseMutex();
