@@ -168,7 +168,7 @@ namespace Installer
             {
                 // Placeholder rows have an empty name and cannot be picked. Landing on one forgets
                 // the previous row, so nothing is validated or written back on the next change.
-                if (null == printerInfos || 0 == printerInfos.Count || "" == printerInfos[gridProducts.SelectedIndex].szPrinterName)
+                if (null == printerInfos || 0 == printerInfos.Count || (-1 != gridProducts.SelectedIndex && "" == printerInfos[gridProducts.SelectedIndex].szPrinterName))
                 {
                     oldSelectedIndex = -1;
                     return;

@@ -451,7 +451,7 @@ namespace Installer
                     nTotal += 1;
             }
 
-            if (i == 0)
+            if (i == 0 && -1 != nMaxLength)
                 return "";
             else
             {

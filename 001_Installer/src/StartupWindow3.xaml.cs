@@ -185,6 +185,7 @@ namespace Installer
             catch (Exception)
             {
             }
+            ctrltclog_s.Dispose();
 
         }
 

@@ -23,7 +23,9 @@ namespace Installer.Controls
            m_timer.Interval = new TimeSpan(0, 0, 0, 0, 50);
            m_timer.Tick += new EventHandler(TimerHandler);
            m_timer.Start();
-           
+           // Stopped when the control is unloaded, so the dispatcher neither keeps it alive nor
+           // ticks it after its window has closed.
+           this.Unloaded += (sender, e) => m_timer.Stop();
         }
        
         void TimerHandler(object sender, EventArgs e)
