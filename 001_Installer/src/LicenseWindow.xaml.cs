@@ -160,7 +160,7 @@ namespace Installer
                         strHtmlPath = "pack://application:,,,/Media/terms-ne-np.htm";
                         break;
                     case 2070:  //葡萄牙
-                        strHtmlPath = "pack://application:,,,/Media/terms-en-us.htm";
+                        strHtmlPath = "pack://application:,,,/Media/terms-pt-pt.htm";
                         break;
                     case 1048:  //罗马尼亚
                         strHtmlPath = "pack://application:,,,/Media/terms-ro-ro.htm";
